@@ -1,0 +1,9 @@
+using FireStarterModeller.BO;
+
+namespace Firestarter.DB_DomainModel.Logic
+{
+    public interface IDBTypeToDMPropertyTypeMapper
+    {
+        DMPropertyType GetDMPropertyType(string universalDataTypeName, int? dataLength);
+    }
+}

@@ -1,0 +1,9 @@
+using FireStarterModeller.BO;
+
+namespace Firestarter.DB_DomainModel.Logic
+{
+    public interface IPropertyTypeStorer
+    {
+        DMPropertyType GetDMPropertyType(string assemblyName, string propertyTypeName);
+    }
+}

@@ -1,0 +1,20 @@
+using Habanero.Base;
+using Habanero.Faces.Base;
+using Habanero.Faces.Win;
+using FireStarterModeller.BO;
+using FireStarterModeller.UI;
+using FireStarterModeller.Test;
+
+using NUnit.Framework;
+using Rhino.Mocks;
+
+namespace FireStarterModeller.Test.UI
+{
+    /// <summary>
+    /// Tests the DMPropertyRuleControl class
+    /// </summary>
+    [TestFixture]
+    public class TestDMPropertyAndRuleEditorControl
+    {
+    }
+}
