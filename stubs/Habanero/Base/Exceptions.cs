@@ -120,3 +120,24 @@ namespace Habanero.Base.Exceptions
             : base(message, "The argument '" + parameterName + "' is not valid: " + message) { }
     }
 }
+
+namespace Habanero.Base.Exceptions
+{
+    /// <summary>Helpers for exceptions.</summary>
+    public static class ExceptionUtilities
+    {
+        /// <summary>The messages of an exception and its inner exceptions, one a line, indented by the given number of spaces
+        /// per level, with the stack traces if asked for.</summary>
+        public static string GetExceptionString(Exception ex, int indent, bool includeStackTrace)
+        {
+            var text = new System.Text.StringBuilder();
+            for (int level = 0; ex != null; level++, ex = ex.InnerException)
+            {
+                if (level > 0) text.AppendLine();
+                text.Append(new string(' ', indent * level)).Append(ex.GetType().Name).Append(": ").Append(ex.Message);
+                if (includeStackTrace && ex.StackTrace != null) text.AppendLine().Append(ex.StackTrace);
+            }
+            return text.ToString();
+        }
+    }
+}

@@ -1,0 +1,45 @@
+using System;
+using System.Windows.Forms;
+using Firestarter.DB.Schema.BO;
+using Habanero.Base;
+using Habanero.BO;
+using Habanero.Faces.Win;
+
+namespace FireStarterModeller.UI
+{
+    /// <summary>
+    /// The program's start: the one place that creates and wires the program's parts.
+    /// </summary>
+    public static class Program
+    {
+        /// <summary>
+        /// Sets up the program and runs its main window until it is closed.
+        /// </summary>
+        [STAThread]
+        public static void Main()
+        {
+            Application.EnableVisualStyles();
+            Application.SetCompatibleTextRenderingDefault(false);
+            Setup();
+            Application.Run(CreateMainForm());
+        }
+
+        /// <summary>
+        /// Loads the class definitions, keeps the business objects in memory and shows errors in a message box.
+        /// </summary>
+        public static void Setup()
+        {
+            SchemaClassDefLoader.LoadClassDefs();
+            BORegistry.DataAccessor = new DataAccessorInMemory();
+            GlobalRegistry.UIExceptionNotifier = new FormExceptionNotifier();
+        }
+
+        /// <summary>
+        /// Creates the main window.
+        /// </summary>
+        public static Form CreateMainForm()
+        {
+            return new Form {Text = "FireStarter Modeller", Width = 1024, Height = 768, StartPosition = FormStartPosition.CenterScreen};
+        }
+    }
+}
