@@ -23,12 +23,25 @@ namespace Habanero.BO
 
         public int Count { get { return _objectsByClass.Values.Sum(set => set.Count); } }
 
-        /// <summary>Forgets every object and every relationship that watched them.</summary>
+        private bool _reloadFromDataStore;
+
+        /// <summary>Forgets every object and every relationship that watched them; saved objects are found again
+        /// in the data store when next looked for.</summary>
         public void ClearLoadedObjects()
         {
             _objectsByClass.Clear();
             _classDefsByKey.Clear();
             _watchers.Clear();
+            _reloadFromDataStore = true;
+        }
+
+        private void ReloadFromDataStore()
+        {
+            if (!_reloadFromDataStore) return;
+            _reloadFromDataStore = false;
+            var dataAccessor = BORegistry.DataAccessor as DataAccessorInMemory;
+            if (dataAccessor == null) return;
+            foreach (BusinessObject bo in dataAccessor.DataStore.AllObjects.Values) Add(bo);
         }
 
         internal void Add(BusinessObject bo)
@@ -54,6 +67,7 @@ namespace Habanero.BO
 
         public bool Contains(IBusinessObject bo)
         {
+            ReloadFromDataStore();
             var businessObject = bo as BusinessObject;
             HashSet<BusinessObject> objects;
             return businessObject != null && businessObject.ClassDefInternal != null
@@ -63,6 +77,7 @@ namespace Habanero.BO
         /// <summary>The live objects of the class (or of its sub classes) that match the predicate.</summary>
         internal List<BusinessObject> Find(ClassDef classDef, Func<BusinessObject, bool> match)
         {
+            ReloadFromDataStore();
             var found = new List<BusinessObject>();
             foreach (var entry in _objectsByClass)
             {

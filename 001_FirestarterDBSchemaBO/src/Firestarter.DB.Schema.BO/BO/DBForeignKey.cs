@@ -11,7 +11,7 @@ namespace Firestarter.DB.Schema.BO
         /// Represents the foreign key constraint on a database table.
         /// </summary>
         [Serializable]
-        public class DBForeignKey : BusinessObject
+        public class DBForeignKey : BusinessObject, IMergableBo
         {
                 
                 /// <summary>

@@ -10,7 +10,7 @@ namespace Firestarter.DB.Schema.BO
         /// Represents a give column in a foreign key.
         /// </summary>
         [Serializable]
-        public class DBForeignKeyColumn : BusinessObject
+        public class DBForeignKeyColumn : BusinessObject, IMergableBo
         {
                 
                 /// <summary>

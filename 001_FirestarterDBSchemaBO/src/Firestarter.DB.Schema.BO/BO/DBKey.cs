@@ -13,7 +13,7 @@ namespace Firestarter.DB.Schema.BO
         /// Represents a key on a database table.
         /// </summary>
         [Serializable]
-        public class DBKey : BusinessObject
+        public class DBKey : BusinessObject, IMergableBo
         {
                 
                 /// <summary>
