@@ -76,7 +76,8 @@ namespace Habanero.BO
         }
 
         internal void RestorePersistedValue() { ChangeValue(_persistedValue); }
-        internal void BackupPropValue() { _persistedValue = _value; }
+        /// <summary>Makes the current value the persisted one.</summary>
+        public void BackupPropValue() { _persistedValue = _value; }
 
         public override string ToString() { return PropertyValueString; }
     }

@@ -103,6 +103,7 @@ namespace Habanero.BO
         bool IBusinessObjectCollection.Contains(IBusinessObject bo) { return Contains(bo as T); }
         public int IndexOf(T bo) { return _list.IndexOf(bo); }
         public void CopyTo(T[] array, int arrayIndex) { _list.CopyTo(array, arrayIndex); }
+        void IBusinessObjectCollection.CopyTo(Array array, int index) { ((ICollection) _list).CopyTo(array, index); }
         public T Find(Predicate<T> match) { return _list.Find(match); }
         public List<T> FindAll(Predicate<T> match) { return _list.FindAll(match); }
         public bool Exists(Predicate<T> match) { return _list.Exists(match); }
@@ -210,12 +211,24 @@ namespace Habanero.BO
             if (Relationship == null && MarkedForDeleteBusinessObjects.Remove(bo)) AddInternal(bo, false);
         }
 
+        private Criteria _loadCriteria;
+        private string _loadOrder = "";
+
         /// <summary>Loads every saved object of the collection's class.</summary>
         public void LoadAll() { Load(null, ""); }
+
+        /// <summary>Reloads the collection: a relationship's related objects, in its order, or the objects that the last load's criteria match.</summary>
+        public void Refresh()
+        {
+            if (Relationship != null) Relationship.Refresh();
+            else Load(_loadCriteria, _loadOrder);
+        }
 
         /// <summary>Loads the saved objects of the collection's class that match the criteria, in the given order.</summary>
         public void Load(Criteria criteria, string orderCriteria)
         {
+            _loadCriteria = criteria;
+            _loadOrder = orderCriteria;
             Clear();
             CreatedBusinessObjects.Clear();
             AddedBusinessObjects.Clear();

@@ -148,7 +148,8 @@ namespace Habanero.BO
     }
 
     /// <summary>
-    /// Saves a set of business objects as one: with their new, edited and deleted related objects, deleting or
+    /// Saves a set of business objects as one: with the objects they compose or aggregate (at any depth) and their deleted
+    /// related objects, deleting or
     /// dereferencing the children of deleted objects as their relationships say, after checking every rule and key.
     /// </summary>
     public class TransactionCommitterInMemory : ITransactionCommitter
@@ -169,9 +170,10 @@ namespace Habanero.BO
             foreach (var relationship in ((RelationshipCol) businessObject.Relationships).All)
             {
                 if (relationship.RelationshipType == RelationshipType.Association && relationship.OwnerHasForeignKey) continue;
-                var dirty = relationship.DirtyRelatedObjects;
-                if (relationship.RelationshipType == RelationshipType.Association) dirty = dirty.Where(related => related.Status.IsDeleted);
-                foreach (var related in dirty.ToList()) AddBusinessObject(related);
+                var related = relationship.RelationshipType == RelationshipType.Association
+                    ? relationship.DirtyRelatedObjects.Where(child => child.Status.IsDeleted)
+                    : relationship.CurrentRelatedObjects.Concat(relationship.DirtyRelatedObjects);
+                foreach (var child in related.ToList()) AddBusinessObject(child);
             }
         }
 
@@ -183,7 +185,7 @@ namespace Habanero.BO
                 var bo = _businessObjects[i];
                 if (!prepared.Add(bo)) continue;
                 if (bo.Status.IsDeleted) DeleteChildren(bo);
-                else bo.UpdateObjectBeforePersisting(this);
+                else if (bo.Status.IsNew || bo.Status.IsDirty) bo.UpdateObjectBeforePersisting(this);
             }
             var toPersist = _businessObjects.Where(bo => bo.Status.IsNew || bo.Status.IsDirty || bo.Status.IsDeleted).ToList();
             CheckValid(toPersist.Where(bo => !bo.Status.IsDeleted).ToList());

@@ -381,8 +381,14 @@ namespace Habanero.BO
         {
             if (_collection == null || !UsesOwnerProperty(propertyName)) return;
             Watch();
+            Refresh();
+        }
+
+        internal void Refresh()
+        {
             foreach (var bo in _collection.ToList()) Reconsider((BusinessObject) (IBusinessObject) bo);
             foreach (var bo in FindRelated()) Reconsider(bo);
+            if (_collection.OrderCriteria != null) _collection.Sort();
         }
 
         internal void AddChild(T bo)

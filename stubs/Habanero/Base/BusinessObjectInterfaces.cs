@@ -59,6 +59,7 @@ namespace Habanero.Base
         Type PropertyType { get; }
         string DisplayName { get; }
         IBusinessObject BusinessObject { get; }
+        void BackupPropValue();
         event EventHandler<BOPropEventArgs> Updated;
     }
 
@@ -192,6 +193,7 @@ namespace Habanero.Base
         void Add(IBusinessObject bo);
         bool Remove(IBusinessObject bo);
         bool Contains(IBusinessObject bo);
+        void CopyTo(Array array, int index);
         void LoadAll();
         void SaveAll();
         void CancelEdits();

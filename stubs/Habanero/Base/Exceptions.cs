@@ -18,6 +18,8 @@ namespace Habanero.Base.Exceptions
     [Serializable]
     public class HabaneroDeveloperException : HabaneroApplicationException
     {
+        public HabaneroDeveloperException(string message) : this(message, message) { }
+
         public HabaneroDeveloperException(string message, string developerMessage) : base(message)
         {
             DeveloperMessage = developerMessage;
