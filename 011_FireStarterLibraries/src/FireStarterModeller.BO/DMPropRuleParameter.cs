@@ -8,7 +8,6 @@ using Habanero.Base;
 using Habanero.Base.Exceptions;
 using System.Xml.Schema;
 using System.Xml.Serialization;
-using FireStarter.Base.DSM;
 using Habanero.BO.ClassDefinition;
 using Habanero.Util;
 

@@ -9,7 +9,6 @@ using Habanero.Base.Exceptions;
 using Habanero.Util;
 using System.Xml.Schema;
 using System.Xml.Serialization;
-using FireStarter.Base.DSM;
 using Habanero.BO.ClassDefinition;
 
 namespace FireStarterModeller.BO

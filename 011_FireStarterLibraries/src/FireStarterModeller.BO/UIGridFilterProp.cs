@@ -1,0 +1,35 @@
+using System;
+using System.Runtime.Serialization;
+using Habanero.BO;
+using Habanero.BO.ClassDefinition;
+
+namespace FireStarterModeller.BO
+{
+    /// <summary>
+    /// Business object class for UIGridFilterProp: a property that a <see cref="UIGridFilter"/> filters on.
+    /// </summary>
+    [Serializable]
+    public class UIGridFilterProp : BusinessObject
+    {
+        /// <summary>
+        /// Constructor to initialise a new business object
+        /// </summary>
+        public UIGridFilterProp() : this((ClassDef) null) { }
+
+        /// <summary>
+        /// Constructor to initialise a new business object with a given def
+        /// </summary>
+        protected internal UIGridFilterProp(ClassDef def) : base(def) { }
+
+        /// <summary>
+        /// Constructor used by the deserialization process
+        /// </summary>
+        protected UIGridFilterProp(SerializationInfo info, StreamingContext context) : base(info, context) { }
+
+        public virtual string PropertyName
+        {
+            get { return (string) GetPropertyValue("PropertyName"); }
+            set { SetPropertyValue("PropertyName", value); }
+        }
+    }
+}

@@ -1,0 +1,45 @@
+using System;
+using System.Runtime.Serialization;
+using Habanero.BO;
+using Habanero.BO.ClassDefinition;
+
+namespace FireStarterModeller.BO
+{
+    /// <summary>
+    /// Business object class for UIGridInfo: the grid of a <see cref="UIView"/>, with its columns and filter.
+    /// </summary>
+    [Serializable]
+    public class UIGridInfo : BusinessObject
+    {
+        /// <summary>
+        /// Constructor to initialise a new business object
+        /// </summary>
+        public UIGridInfo() : this((ClassDef) null) { }
+
+        /// <summary>
+        /// Constructor to initialise a new business object with a given def
+        /// </summary>
+        protected internal UIGridInfo(ClassDef def) : base(def) { }
+
+        /// <summary>
+        /// Constructor used by the deserialization process
+        /// </summary>
+        protected UIGridInfo(SerializationInfo info, StreamingContext context) : base(info, context) { }
+
+        public virtual BusinessObjectCollection<UIGridColumnInfo> UIColumns
+        {
+            get { return Relationships.GetRelatedCollection<UIGridColumnInfo>("UIColumns"); }
+        }
+
+        public virtual UIGridFilter UIGridFilter
+        {
+            get { return Relationships.GetRelatedObject<UIGridFilter>("UIGridFilter"); }
+            set { Relationships.SetRelatedObject("UIGridFilter", value); }
+        }
+
+        public virtual UIView UIView
+        {
+            get { return Relationships.GetRelatedObject<UIView>("UIView"); }
+        }
+    }
+}
