@@ -1,6 +1,7 @@
 using System;
 using System.Windows.Forms;
 using Firestarter.DB.Schema.BO;
+using FireStarterModeller.BO;
 using Habanero.Base;
 using Habanero.BO;
 using Habanero.Faces.Win;
@@ -25,13 +26,21 @@ namespace FireStarterModeller.UI
         }
 
         /// <summary>
-        /// Loads the class definitions, keeps the business objects in memory and shows errors in a message box.
+        /// Gets the solution (the domain model) that the main window works on.
+        /// </summary>
+        public static DMSolution Solution { get; private set; }
+
+        /// <summary>
+        /// Loads the class definitions, keeps the business objects in memory, shows errors in a message box and
+        /// creates a new solution with one assembly as its default.
         /// </summary>
         public static void Setup()
         {
             SchemaClassDefLoader.LoadClassDefs();
+            ModelClassDefLoader.LoadClassDefs();
             BORegistry.DataAccessor = new DataAccessorInMemory();
             GlobalRegistry.UIExceptionNotifier = new FormExceptionNotifier();
+            Solution = new DMSolution("Solution") {DefaultAssembly = new DMAssembly("Solution.BO")};
         }
 
         /// <summary>

@@ -16,7 +16,6 @@ namespace FireStarterModeller.BO
     {
         private string _superClassName;
         private string _superClassAssemblyName;
-        private string _identityPropertyName;
 
         /// <summary>
         /// Constructor to initialise a new inheritance relationship
@@ -81,13 +80,11 @@ namespace FireStarterModeller.BO
         }
 
         /// <summary>
-        /// Gets or sets the name of the sub class's property that holds the ID of the super class
-        /// (taken from the identity property when there is one)
+        /// Gets the name of the sub class's property that holds the ID of the super class
         /// </summary>
         string ISuperClassDef.ID
         {
-            get { return IdentityProperty == null ? _identityPropertyName : IdentityProperty.PropertyName; }
-            set { _identityPropertyName = value; }
+            get { return IdentityProperty == null ? null : IdentityProperty.PropertyName; }
         }
 
         #region Properties

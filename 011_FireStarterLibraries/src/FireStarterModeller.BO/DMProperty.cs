@@ -74,6 +74,14 @@ namespace FireStarterModeller.BO
         }
 
         /// <summary>
+        /// Gets the full name of the property's type, as a property definition gives it (the same as <see cref="PropertyTypeString"/>)
+        /// </summary>
+        public string PropertyTypeName
+        {
+            get { return PropertyTypeString; }
+        }
+
+        /// <summary>
         /// Gets the name of the class the property belongs to
         /// </summary>
         public string ClassName

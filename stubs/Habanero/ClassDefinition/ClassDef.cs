@@ -162,7 +162,7 @@ namespace Habanero.BO.ClassDefinition
     }
 
     /// <summary>The definition of the super class of a class.</summary>
-    public class SuperClassDef
+    public class SuperClassDef : ISuperClassDef
     {
         public SuperClassDef(ClassDef subClassDef, string assemblyName, string className, string id, string discriminator)
         {
