@@ -65,12 +65,6 @@ namespace FireStarterModeller.BO
             set { SetPropertyValue("Name", value); }
         }
 
-        public virtual Guid? SolutionID
-        {
-            get { return (Guid?) GetPropertyValue("SolutionID"); }
-            set { SetPropertyValue("SolutionID", value); }
-        }
-
         #endregion Properties
 
         #region Relationships

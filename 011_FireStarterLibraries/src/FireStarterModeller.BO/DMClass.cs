@@ -16,7 +16,7 @@ namespace FireStarterModeller.BO
     /// unique constraints, relationships, inheritance and UI views.
     /// </summary>
     [Serializable]
-    public class DMClass : BusinessObject, IDMClass, IModelElement
+    public class DMClass : BusinessObject, IDMClass, IClassDef, IModelElement
     {
         /// <summary>
         /// Constructor to initialise a new class
@@ -190,6 +190,46 @@ namespace FireStarterModeller.BO
             return viewName + suffix;
         }
 
+        #region IClassDef Implementation
+
+        /// <summary>
+        /// Gets the name of the assembly that the class belongs to
+        /// </summary>
+        public string AssemblyName
+        {
+            get { return Assembly == null ? null : Assembly.Name; }
+        }
+
+        string IClassDef.ClassName
+        {
+            get { return ClassNameBO; }
+        }
+
+        string IClassDef.ClassNameFull
+        {
+            get { return AssemblyName + "." + ClassNameBO; }
+        }
+
+        IPropDefCol IClassDef.PropDefcol
+        {
+            get
+            {
+                var propDefCol = new DMPropertyCollection();
+                foreach (DMProperty property in Properties)
+                {
+                    propDefCol.Add(property);
+                }
+                return propDefCol;
+            }
+        }
+
+        IEnumerable<IKeyDef> IClassDef.KeysCol
+        {
+            get { return UniqueConstraints.Cast<IKeyDef>(); }
+        }
+
+        #endregion IClassDef Implementation
+
         IModelElement IModelElement.Parent
         {
             get { return Assembly; }
@@ -208,6 +248,12 @@ namespace FireStarterModeller.BO
         {
             get { return (string) GetPropertyValue("ClassNameBO"); }
             set { SetPropertyValue("ClassNameBO", value); }
+        }
+
+        public virtual string DisplayName
+        {
+            get { return (string) GetPropertyValue("DisplayName"); }
+            set { SetPropertyValue("DisplayName", value); }
         }
 
         public virtual string ClassDescription

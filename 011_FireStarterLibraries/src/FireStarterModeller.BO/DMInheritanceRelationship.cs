@@ -89,12 +89,6 @@ namespace FireStarterModeller.BO
 
         #region Properties
 
-        public virtual Guid? InheritanceRelationshipID
-        {
-            get { return (Guid?) GetPropertyValue("InheritanceRelationshipID"); }
-            set { SetPropertyValue("InheritanceRelationshipID", value); }
-        }
-
         public virtual Guid? SuperClassID
         {
             get { return (Guid?) GetPropertyValue("SuperClassID"); }

@@ -50,16 +50,6 @@ namespace FireStarterModeller.BO
         }
 
         /// <summary>
-        /// Creates a new assembly with the given name in this solution
-        /// </summary>
-        public DMAssembly CreateAssembly(string assemblyName)
-        {
-            DMAssembly assembly = Assemblies.CreateBusinessObject();
-            assembly.Name = assemblyName;
-            return assembly;
-        }
-
-        /// <summary>
         /// Returns the first class of the solution that is mapped to the table with the given name (the case is ignored)
         /// </summary>
         public DMClass FindClassByMappedTableName(string tableName)
@@ -105,18 +95,6 @@ namespace FireStarterModeller.BO
         {
             get { return (string) GetPropertyValue("SolutionName"); }
             set { SetPropertyValue("SolutionName", value); }
-        }
-
-        public virtual Guid? DefaultAssemblyID
-        {
-            get { return (Guid?) GetPropertyValue("DefaultAssemblyID"); }
-            set { SetPropertyValue("DefaultAssemblyID", value); }
-        }
-
-        public virtual Guid? ReverseEngineeringID
-        {
-            get { return (Guid?) GetPropertyValue("ReverseEngineeringID"); }
-            set { SetPropertyValue("ReverseEngineeringID", value); }
         }
 
         #endregion Properties

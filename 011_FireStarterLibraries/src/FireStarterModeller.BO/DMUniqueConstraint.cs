@@ -1,9 +1,11 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.Serialization;
 using FireStarter.Base;
 using Firestarter.DB.Schema.BO;
+using Habanero.Base;
 using Habanero.Base.Exceptions;
 using Habanero.BO;
 using Habanero.BO.ClassDefinition;
@@ -15,7 +17,7 @@ namespace FireStarterModeller.BO
     /// one or more of its properties.
     /// </summary>
     [Serializable]
-    public class DMUniqueConstraint : BusinessObject
+    public class DMUniqueConstraint : BusinessObject, IKeyDef
     {
         /// <summary>
         /// Constructor to initialise a new unique constraint
@@ -59,6 +61,46 @@ namespace FireStarterModeller.BO
             if (UniqueConstraintProperties.Count != properties.Count) return false;
             return properties.All(property => UniqueConstraintProperties.Any(ucProperty => ucProperty.Property == property));
         }
+
+        #region IKeyDef Implementation
+
+        void IKeyDef.Add(IPropDef propDef)
+        {
+            AddPropertyInfo((DMProperty) propDef);
+        }
+
+        string IKeyDef.KeyName
+        {
+            get { return UniqueConstraintName; }
+            set { UniqueConstraintName = value; }
+        }
+
+        int IKeyDef.Count
+        {
+            get { return UniqueConstraintProperties.Count; }
+        }
+
+        IPropDef IKeyDef.this[string propName]
+        {
+            get { return UniqueConstraintProperties.Select(ucProperty => ucProperty.Property).FirstOrDefault(property => property != null && property.PropertyName == propName); }
+        }
+
+        IPropDef IKeyDef.this[int index]
+        {
+            get { return UniqueConstraintProperties[index].Property; }
+        }
+
+        void IKeyDef.Clear()
+        {
+            UniqueConstraintProperties.ForEach(ucProperty => ucProperty.MarkForDelete());
+        }
+
+        IEnumerator IEnumerable.GetEnumerator()
+        {
+            return UniqueConstraintProperties.Select(ucProperty => ucProperty.Property).GetEnumerator();
+        }
+
+        #endregion IKeyDef Implementation
 
         #region Properties
 
