@@ -73,6 +73,37 @@ namespace Habanero.Util
     {
         /// <summary>The Guid in braces, upper case.</summary>
         public static string GuidToUpper(Guid guid) { return guid.ToString("B").ToUpperInvariant(); }
+
+        /// <summary>The English plural of a (Pascal-case) noun: Category - Categories, Address - Addresses, Person - People.</summary>
+        public static string Pluralize(this string noun)
+        {
+            if (string.IsNullOrEmpty(noun)) return noun;
+            if (noun.EndsWith("Person")) return noun.Substring(0, noun.Length - 6) + "People";
+            if (noun.EndsWith("person")) return noun.Substring(0, noun.Length - 6) + "people";
+            var lower = noun.ToLowerInvariant();
+            if (lower.EndsWith("y") && !IsVowel(lower, lower.Length - 2)) return noun.Substring(0, noun.Length - 1) + "ies";
+            if (lower.EndsWith("s") || lower.EndsWith("x") || lower.EndsWith("z") || lower.EndsWith("ch") || lower.EndsWith("sh")) return noun + "es";
+            return noun + "s";
+        }
+
+        /// <summary>The English singular of a (Pascal-case) noun: Categories - Category, Addresses - Address, People - Person.</summary>
+        public static string Singularize(this string noun)
+        {
+            if (string.IsNullOrEmpty(noun)) return noun;
+            if (noun.EndsWith("People")) return noun.Substring(0, noun.Length - 6) + "Person";
+            if (noun.EndsWith("people")) return noun.Substring(0, noun.Length - 6) + "person";
+            var lower = noun.ToLowerInvariant();
+            if (lower.EndsWith("ies") && lower.Length > 3) return noun.Substring(0, noun.Length - 3) + "y";
+            if (lower.EndsWith("sses") || lower.EndsWith("xes") || lower.EndsWith("zes") || lower.EndsWith("ches") || lower.EndsWith("shes")) return noun.Substring(0, noun.Length - 2);
+            if (lower.EndsWith("s") && !lower.EndsWith("ss") && !lower.EndsWith("us") && !lower.EndsWith("is")) return noun.Substring(0, noun.Length - 1);
+            return noun;
+        }
+
+        private static bool IsVowel(string text, int index)
+        {
+            return index >= 0 && "aeiou".IndexOf(text[index]) >= 0;
+        }
+    }
     }
 
     /// <summary>Helpers for dates.</summary>
