@@ -104,7 +104,6 @@ namespace Habanero.Util
             return index >= 0 && "aeiou".IndexOf(text[index]) >= 0;
         }
     }
-    }
 
     /// <summary>Helpers for dates.</summary>
     public static class DateTimeUtilities
