@@ -5,6 +5,9 @@ using FireStarterModeller.BO;
 using Habanero.Base;
 using Habanero.BO;
 using Habanero.Faces.Win;
+using Unity;
+using Unity.Injection;
+using IUnityContainer = Microsoft.Practices.Unity.IUnityContainer;
 
 namespace FireStarterModeller.UI
 {
@@ -31,8 +34,15 @@ namespace FireStarterModeller.UI
         public static DMSolution Solution { get; private set; }
 
         /// <summary>
+        /// Gets the container that the program's parts resolve their model objects from (e.g. the post-load repair of
+        /// a solution creates the reverse relationships it lacks from it).
+        /// </summary>
+        public static IUnityContainer Container { get; private set; }
+
+        /// <summary>
         /// Loads the class definitions, keeps the business objects in memory, shows errors in a message box and
-        /// creates a new solution with one assembly as its default.
+        /// creates a new solution with one assembly as its default. Sets up the container: a relationship
+        /// (IDMRelationship) is a new DMRelationship.
         /// </summary>
         public static void Setup()
         {
@@ -40,6 +50,8 @@ namespace FireStarterModeller.UI
             ModelClassDefLoader.LoadClassDefs();
             BORegistry.DataAccessor = new DataAccessorInMemory();
             GlobalRegistry.UIExceptionNotifier = new FormExceptionNotifier();
+            Container = new Microsoft.Practices.Unity.UnityContainer();
+            Container.RegisterType<IDMRelationship, DMRelationship>(new InjectionConstructor());
             Solution = new DMSolution("Solution") {DefaultAssembly = new DMAssembly("Solution.BO")};
         }
 
