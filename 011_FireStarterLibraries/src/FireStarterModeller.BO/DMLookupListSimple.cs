@@ -74,5 +74,17 @@ namespace FireStarterModeller.BO
         /// Constructor used by the deserialization process
         /// </summary>
         protected DMListItem(SerializationInfo info, StreamingContext context) : base(info, context) { }
+
+        public virtual string Display
+        {
+            get { return (string) GetPropertyValue("Display"); }
+            set { SetPropertyValue("Display", value); }
+        }
+
+        public virtual string Value
+        {
+            get { return (string) GetPropertyValue("Value"); }
+            set { SetPropertyValue("Value", value); }
+        }
     }
 }

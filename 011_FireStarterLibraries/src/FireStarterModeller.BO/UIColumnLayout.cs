@@ -30,5 +30,11 @@ namespace FireStarterModeller.BO
         {
             get { return Relationships.GetRelatedCollection<UIField>("UIFields"); }
         }
+
+        public virtual int? Width
+        {
+            get { return (int?) GetPropertyValue("Width"); }
+            set { SetPropertyValue("Width", value); }
+        }
     }
 }

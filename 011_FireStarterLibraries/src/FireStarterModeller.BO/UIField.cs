@@ -25,5 +25,35 @@ namespace FireStarterModeller.BO
         /// Constructor used by the deserialization process
         /// </summary>
         protected UIField(SerializationInfo info, StreamingContext context) : base(info, context) { }
+
+        public virtual string PropertyName
+        {
+            get { return (string) GetPropertyValue("PropertyName"); }
+            set { SetPropertyValue("PropertyName", value); }
+        }
+
+        public virtual string LabelText
+        {
+            get { return (string) GetPropertyValue("LabelText"); }
+            set { SetPropertyValue("LabelText", value); }
+        }
+
+        public virtual bool? Editable
+        {
+            get { return (bool?) GetPropertyValue("Editable"); }
+            set { SetPropertyValue("Editable", value); }
+        }
+
+        public virtual bool? ShowAsCompulsory
+        {
+            get { return (bool?) GetPropertyValue("ShowAsCompulsory"); }
+            set { SetPropertyValue("ShowAsCompulsory", value); }
+        }
+
+        public virtual string ToolTipText
+        {
+            get { return (string) GetPropertyValue("ToolTipText"); }
+            set { SetPropertyValue("ToolTipText", value); }
+        }
     }
 }

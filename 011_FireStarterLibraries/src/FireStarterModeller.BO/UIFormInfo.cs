@@ -30,5 +30,23 @@ namespace FireStarterModeller.BO
         {
             get { return Relationships.GetRelatedCollection<UITab>("UITabs"); }
         }
+
+        public virtual string Title
+        {
+            get { return (string) GetPropertyValue("Title"); }
+            set { SetPropertyValue("Title", value); }
+        }
+
+        public virtual int? Width
+        {
+            get { return (int?) GetPropertyValue("Width"); }
+            set { SetPropertyValue("Width", value); }
+        }
+
+        public virtual int? Height
+        {
+            get { return (int?) GetPropertyValue("Height"); }
+            set { SetPropertyValue("Height", value); }
+        }
     }
 }

@@ -31,5 +31,34 @@ namespace FireStarterModeller.BO
             get { return (string) GetPropertyValue("PropertyName"); }
             set { SetPropertyValue("PropertyName", value); }
         }
+
+        public virtual string Heading
+        {
+            get { return (string) GetPropertyValue("Heading"); }
+            set { SetPropertyValue("Heading", value); }
+        }
+
+        public virtual int? Width
+        {
+            get { return (int?) GetPropertyValue("Width"); }
+            set { SetPropertyValue("Width", value); }
+        }
+
+        public virtual bool? Editable
+        {
+            get { return (bool?) GetPropertyValue("Editable"); }
+            set { SetPropertyValue("Editable", value); }
+        }
+
+        public virtual string Alignment
+        {
+            get { return (string) GetPropertyValue("Alignment"); }
+            set { SetPropertyValue("Alignment", value); }
+        }
+
+        public virtual BusinessObjectCollection<UIParameter> UIParameters
+        {
+            get { return Relationships.GetRelatedCollection<UIParameter>("UIParameters"); }
+        }
     }
 }

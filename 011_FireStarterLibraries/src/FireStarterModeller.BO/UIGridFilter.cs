@@ -30,5 +30,11 @@ namespace FireStarterModeller.BO
         {
             get { return Relationships.GetRelatedCollection<UIGridFilterProp>("UIGridFilterProps"); }
         }
+
+        public virtual string FilterMode
+        {
+            get { return (string) GetPropertyValue("FilterMode"); }
+            set { SetPropertyValue("FilterMode", value); }
+        }
     }
 }

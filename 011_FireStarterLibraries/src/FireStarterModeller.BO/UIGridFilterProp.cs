@@ -31,5 +31,22 @@ namespace FireStarterModeller.BO
             get { return (string) GetPropertyValue("PropertyName"); }
             set { SetPropertyValue("PropertyName", value); }
         }
+
+        public virtual string LabelText
+        {
+            get { return (string) GetPropertyValue("LabelText"); }
+            set { SetPropertyValue("LabelText", value); }
+        }
+
+        public virtual string FilterClauseOp
+        {
+            get { return (string) GetPropertyValue("FilterClauseOp"); }
+            set { SetPropertyValue("FilterClauseOp", value); }
+        }
+
+        public virtual BusinessObjectCollection<UIParameter> UIParameters
+        {
+            get { return Relationships.GetRelatedCollection<UIParameter>("UIParameters"); }
+        }
     }
 }

@@ -41,5 +41,11 @@ namespace FireStarterModeller.BO
         {
             get { return Relationships.GetRelatedObject<UIView>("UIView"); }
         }
+
+        public virtual string SortColumn
+        {
+            get { return (string) GetPropertyValue("SortColumn"); }
+            set { SetPropertyValue("SortColumn", value); }
+        }
     }
 }

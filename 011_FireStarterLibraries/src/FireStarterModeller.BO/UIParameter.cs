@@ -25,5 +25,17 @@ namespace FireStarterModeller.BO
         /// Constructor used by the deserialization process
         /// </summary>
         protected UIParameter(SerializationInfo info, StreamingContext context) : base(info, context) { }
+
+        public virtual string Name
+        {
+            get { return (string) GetPropertyValue("Name"); }
+            set { SetPropertyValue("Name", value); }
+        }
+
+        public virtual string Value
+        {
+            get { return (string) GetPropertyValue("Value"); }
+            set { SetPropertyValue("Value", value); }
+        }
     }
 }

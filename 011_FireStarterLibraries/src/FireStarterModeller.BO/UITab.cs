@@ -30,5 +30,11 @@ namespace FireStarterModeller.BO
         {
             get { return Relationships.GetRelatedCollection<UIColumnLayout>("UIColumnLayouts"); }
         }
+
+        public virtual string Name
+        {
+            get { return (string) GetPropertyValue("Name"); }
+            set { SetPropertyValue("Name", value); }
+        }
     }
 }
