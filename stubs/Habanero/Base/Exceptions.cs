@@ -71,13 +71,6 @@ namespace Habanero.Base.Exceptions
         public BusObjDuplicateConcurrencyControlException(string message) : base(message) { }
     }
 
-    /// <summary>The object asked for is not in the data store (deleted, or never saved).</summary>
-    [Serializable]
-    public class BusObjDeleteConcurrencyControlException : UserException
-    {
-        public BusObjDeleteConcurrencyControlException(string message) : base(message) { }
-    }
-
     /// <summary>A property was written against its read-write rule.</summary>
     [Serializable]
     public class BOPropWriteException : UserException
@@ -141,5 +134,17 @@ namespace Habanero.Base.Exceptions
             }
             return text.ToString();
         }
+    }
+}
+
+namespace Habanero.BO
+{
+    using Habanero.Base.Exceptions;
+
+    /// <summary>The object asked for is not in the data store (deleted, or never saved).</summary>
+    [Serializable]
+    public class BusObjDeleteConcurrencyControlException : UserException
+    {
+        public BusObjDeleteConcurrencyControlException(string message) : base(message) { }
     }
 }

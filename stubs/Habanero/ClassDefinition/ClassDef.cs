@@ -190,6 +190,12 @@ namespace Habanero.BO.ClassDefinition
         }
     }
 
+}
+
+namespace Habanero.Base
+{
+    using Habanero.BO.ClassDefinition;
+
     /// <summary>A collection of class definitions, found by type or by assembly (namespace) and class name.</summary>
     public class ClassDefCol : IEnumerable<IClassDef>
     {
