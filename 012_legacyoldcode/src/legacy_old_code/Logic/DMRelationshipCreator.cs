@@ -121,7 +121,7 @@ namespace FireStarterModeller.Logic
                     }
                     else
                     {
-                        if (RelationshipCardinality == RelationshipCardinality.ManyToOne)
+                        if (RelationshipCardinality == BO.RelationshipCardinality.ManyToOne)
                         {
                             /// There will be no relationship property because the foreign key lives in the bizobject of the ownerclass
                             SetupRelationship(RelatedClass, Relationship);
@@ -141,8 +141,8 @@ namespace FireStarterModeller.Logic
 
         private bool MustCreateFKInRelatedClass()
         {
-            return RelationshipCardinality == RelationshipCardinality.ManyToOne ||
-                   RelationshipCardinality == RelationshipCardinality.OneToOne;
+            return RelationshipCardinality == BO.RelationshipCardinality.ManyToOne ||
+                   RelationshipCardinality == BO.RelationshipCardinality.OneToOne;
         }
 
         protected DMProperty CreateFKProperty(FireStarterModeller.BO.IDMClass ownerClass, FireStarterModeller.BO.IDMClass relatedClass)
@@ -155,7 +155,7 @@ namespace FireStarterModeller.Logic
                 foreignKeyProperty.PropertyType = objectIDProp.PropertyType;
             }
             _createdDMProperties.Add(foreignKeyProperty);
-            if (RelationshipCardinality == RelationshipCardinality.OneToOne)
+            if (RelationshipCardinality == BO.RelationshipCardinality.OneToOne)
             {
                 relatedClass.CreateUnsavedUniqueConstraint(new List<DMProperty> { foreignKeyProperty });
             }
@@ -176,7 +176,7 @@ namespace FireStarterModeller.Logic
         {
             if (foreignKeyProp.IsPartOfSingleUniqueConstraint)
             {
-                RelationshipCardinality = RelationshipCardinality.OneToOne;
+                RelationshipCardinality = BO.RelationshipCardinality.OneToOne;
             }
             SetupRelationship(classWithFK, relationshipToFK);
             DMRelationshipProperty dmRelationshipProperty = relationshipToFK.RelationshipProperties.CreateBusinessObject();
@@ -189,7 +189,7 @@ namespace FireStarterModeller.Logic
 
         private void SetupRelationship(FireStarterModeller.BO.IDMClass classWithFK, DMRelationship relationshipToFK)
         {
-            if (RelationshipCardinality == RelationshipCardinality.OneToOne)
+            if (RelationshipCardinality == BO.RelationshipCardinality.OneToOne)
             {
                 relationshipToFK.Cardinality = Cardinality.ExactlyOne;
             }
