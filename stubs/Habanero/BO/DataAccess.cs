@@ -204,7 +204,7 @@ namespace Habanero.BO
                 switch (relationship.DeleteParentAction)
                 {
                     case DeleteParentAction.DeleteRelated:
-                        foreach (var child in relationship.CurrentRelatedObjects)
+                        foreach (var child in relationship.CurrentRelatedObjects.Concat(relationship.DirtyRelatedObjects.Where(related => related.Status.IsDeleted)).ToList())
                         {
                             child.MarkForDelete();
                             AddBusinessObject(child);
