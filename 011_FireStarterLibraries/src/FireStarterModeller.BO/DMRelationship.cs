@@ -77,6 +77,16 @@ namespace FireStarterModeller.BO
             return RelationshipID.HasValue ? RelationshipID.ToString() : "-unnamed DMRelationship-";
         }
 
+        /// <summary>
+        /// Marks the relationship for deletion together with its reverse relationship: the two sides go together.
+        /// </summary>
+        public override void MarkForDelete()
+        {
+            if (Status.IsDeleted) return;
+            base.MarkForDelete();
+            if (ReverseRelationship != null) ReverseRelationship.MarkForDelete();
+        }
+
         #region Related class and reverse relationship
 
         /// <summary>
