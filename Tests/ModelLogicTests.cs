@@ -5,6 +5,7 @@ using FireStarterModeller.Logic.Wizards;
 using FireStarterModeller.UI;
 using Habanero.Base;
 using Habanero.BO;
+using Habanero.BO.ClassDefinition;
 using NUnit.Framework;
 
 namespace FireStarterModeller.Tests
@@ -75,6 +76,108 @@ namespace FireStarterModeller.Tests
             Assert.AreEqual(0, Broker.GetBusinessObjectCollection<DMRelationshipProperty>(null).Count);
             Assert.AreEqual(0, Broker.GetBusinessObjectCollection<DMUniqueConstraint>(null).Count);
             Assert.AreEqual(1, Broker.GetBusinessObjectCollection<DMProperty>(null).Count);
+        }
+
+        [Test]
+        public void PostLoadProcessor_CreatesReverses_LinksRelationshipProperties_NamesUniqueConstraints()
+        {
+            var customer = AddClass("Customer");
+            var order = AddClass("Order");
+            var fk = order.Properties.CreateBusinessObject();
+            fk.PropertyName = "CustomerID";
+            fk.PropertyType = customer.ObjectIdentity.Properties[0].PropertyType;
+            customer.CreateUnsavedUniqueConstraint(customer.Properties.ToList());
+            var orders = new DMRelationship(null) {RelationshipName = "Orders", Cardinality = Cardinality.Multiple, RelatedClassName = "Order", RelatedAssemblyName = "Solution.BO"};
+            customer.OwnerRelationships.Add(orders);
+            var relProp = new DMRelationshipProperty(null) {OwnerPropertyName = "CustomerID", RelatedPropertyName = "CustomerID"};
+            orders.RelationshipProperties.Add(relProp);
+
+            new DMSolutionPostLoadProcessor(Program.Container).ProcessSolution(Solution);
+
+            var reverse = orders.ReverseRelationship;
+            Assert.AreSame(order, reverse.OwnerClass);
+            Assert.AreEqual("Customer", reverse.RelationshipName);
+            Assert.AreEqual(Cardinality.Single, reverse.Cardinality);
+            Assert.AreSame(customer.ObjectIdentity.Properties[0], relProp.OwnerProperty);
+            Assert.AreSame(fk, relProp.RelatedProperty);
+            Assert.AreSame(fk, reverse.RelationshipProperties[0].OwnerProperty);
+            Assert.AreEqual("UC1", customer.UniqueConstraints[0].UniqueConstraintName);
+            Solution.Save();
+        }
+
+        private static DMProperty AddProperty(DMClass dmClass, string name)
+        {
+            var property = dmClass.Properties.CreateBusinessObject();
+            property.PropertyName = name;
+            property.PropertyType = DMPropertyType.FindOrCreate(Solution, "System", "String");
+            return property;
+        }
+
+        [Test]
+        public void Converter_MakesClassDefsThatMatchTheModel()
+        {
+            var customer = AddClass("Customer");
+            var order = AddClass("Order");
+            customer.CreateUnsavedUniqueConstraint(new[] {AddProperty(customer, "Name")}).UniqueConstraintName = "UniqueName";
+            Relate(customer, order, RelationshipCardinality.ManyToOne);
+
+            ClassDefCol classDefs = new DmToClassDefsConverter().Convert(Solution);
+
+            Assert.AreEqual(2, classDefs.Count);
+            var customerDef = (ClassDef) classDefs["Solution.BO", "Customer"];
+            var orderDef = (ClassDef) classDefs["Solution.BO", "Order"];
+            Assert.AreEqual("CustomerID,Name", string.Join(",", customerDef.PropDefcol.Select(p => p.PropertyName).ToArray()));
+            Assert.AreEqual("System.Guid", orderDef.PropDefcol["CustomerID"].PropertyTypeName);
+            Assert.IsTrue(customerDef.PrimaryKeyDef.IsGuidObjectID);
+            Assert.AreEqual("CustomerID", customerDef.PrimaryKeyDef[0].PropertyName);
+            Assert.AreEqual("Name", customerDef.KeysCol["UniqueName"][0].PropertyName);
+            var orders = customerDef.RelationshipDefCol["Orders"];
+            Assert.IsTrue(orders.IsMultiple);
+            Assert.AreSame(orderDef, orders.RelatedObjectClassDef);
+            Assert.AreEqual("Customer", orders.ReverseRelationshipName);
+            Assert.AreEqual("CustomerID", orders.RelKeyDef["CustomerID"].RelatedClassPropName);
+            var customerRel = orderDef.RelationshipDefCol["Customer"];
+            Assert.IsFalse(customerRel.IsMultiple);
+            Assert.IsTrue(customerRel.OwningBOHasForeignKey);
+        }
+
+        [Test]
+        public void EntityCreator_MakesAnEntityWithTheClassProperties()
+        {
+            var customer = AddClass("Customer");
+            AddProperty(customer, "Name");
+
+            var entity = DMClassEntityCreator.CreateEntity(customer, new DMToEntityClassDefsConverter().Convert(Solution));
+            entity.SetPropertyValue("Name", "Ann");
+            entity.Save();
+
+            Assert.AreEqual("EntityID,DMClassID,CustomerID,Name", string.Join(",", entity.Props.Select(p => p.PropertyName).ToArray()));
+            Assert.AreEqual(customer.ClassID, entity.DMClassID);
+            Assert.AreEqual(entity.EntityID, entity.GetPropertyValue("CustomerID"));
+        }
+
+        [Test]
+        public void ClassDefExporter_ExportSolution_RegeneratesEveryEditorForm()
+        {
+            var customer = AddClass("Customer");
+            AddProperty(customer, "Name");
+            var order = AddClass("Order");
+            var oldForm = new UIFormInfo();
+            customer.UIViews.CreateBusinessObject().UIFormInfo = oldForm;
+            order.UIViews.CreateBusinessObject();
+            Solution.Save();
+
+            new ClassDefExporter().ExportSolution(Solution);
+
+            Assert.IsTrue(oldForm.Status.IsDeleted);
+            foreach (var dmClass in new[] {customer, order})
+            {
+                var fields = dmClass.UIViews[0].UIFormInfo.UITabs[0].UIColumnLayouts[0].UIFields;
+                Assert.AreEqual(string.Join(",", dmClass.Properties.Select(p => p.PropertyName).ToArray()), string.Join(",", fields.Select(f => f.PropertyName).ToArray()));
+                Assert.IsFalse(fields[0].Status.IsNew);
+            }
+            Solution.Save();
+            Assert.AreEqual(2, Broker.GetBusinessObjectCollection<UIFormInfo>(null).Count);
         }
     }
 }
