@@ -179,5 +179,87 @@ namespace FireStarterModeller.Tests
             Solution.Save();
             Assert.AreEqual(2, Broker.GetBusinessObjectCollection<UIFormInfo>(null).Count);
         }
+
+        [Test]
+        public void RelationshipCreator_OneToOne_PutsAUniqueForeignKeyOnTheRelatedClass()
+        {
+            var customer = AddClass("Customer");
+            var address = AddClass("Address");
+            var rel = Relate(customer, address, RelationshipCardinality.OneToOne);
+            Assert.AreEqual("Address", rel.RelationshipName);
+            Assert.IsTrue(rel.IsOneToOne);
+            Assert.IsTrue(address.FindPropByName("CustomerID").IsPartOfSingleUniqueConstraint);
+            Solution.Save();
+        }
+
+        [Test]
+        public void RelationshipCreator_UsesAnExistingForeignKey()
+        {
+            var customer = AddClass("Customer");
+            var order = AddClass("Order");
+            var fk = order.Properties.CreateBusinessObject();
+            fk.PropertyName = "CustomerID";
+            var rel = Relate(customer, order, RelationshipCardinality.ManyToOne);
+            Assert.AreSame(fk, rel.RelationshipProperties[0].RelatedProperty);
+            Assert.AreEqual(2, order.Properties.Count);
+            Assert.AreEqual(Cardinality.Multiple, rel.Cardinality);
+        }
+
+        [Test]
+        public void PostLoadProcessor_PairsRelationshipsThatNameEachOther()
+        {
+            var customer = AddClass("Customer");
+            var order = AddClass("Order");
+            var orders = new DMRelationship(null) {RelationshipName = "Orders", Cardinality = Cardinality.Multiple, RelatedClassName = "Order", RelatedAssemblyName = "Solution.BO", ReverseRelationshipName = "Buyer"};
+            var buyer = new DMRelationship(null) {RelationshipName = "Buyer", Cardinality = Cardinality.Single, RelatedClassName = "Customer", RelatedAssemblyName = "Solution.BO", ReverseRelationshipName = "Orders"};
+            customer.OwnerRelationships.Add(orders);
+            order.OwnerRelationships.Add(buyer);
+            var processor = new DMSolutionPostLoadProcessor(Program.Container);
+
+            processor.ProcessSolution(Solution);
+
+            Assert.AreSame(buyer, orders.ReverseRelationship);
+            Assert.AreSame(orders, buyer.ReverseRelationship);
+            Assert.AreEqual(0, processor.CreatedRelationships.Count);
+        }
+
+        [Test]
+        public void Converter_ConvertsAClassWithItsUIView()
+        {
+            var customer = AddClass("Customer");
+            AddProperty(customer, "Name");
+            var view = customer.UIViews.CreateBusinessObject();
+            view.UIFormInfo = new UIBOEditorCreator().CreateBOEditor(customer);
+            view.UIGridInfo = new UIGridInfo {SortColumn = "Name"};
+            view.UIGridInfo.UIColumns.CreateBusinessObject().PropertyName = "Name";
+            view.UIGridInfo.UIGridFilter = new UIGridFilter();
+            view.UIGridInfo.UIGridFilter.UIGridFilterProps.CreateBusinessObject().PropertyName = "Name";
+
+            var classDef = (ClassDef) new DmToClassDefsConverter().Convert(customer);
+            var uiDef = (UIDef) new DmToClassDefsConverter().Convert(view);
+
+            Assert.AreEqual("Customer", classDef.ClassName);
+            Assert.AreEqual("default", classDef.UIDefCol["default"].Name);
+            Assert.AreEqual("CustomerID,Name", string.Join(",", uiDef.UIForm[0][0].Select(f => f.PropertyName).ToArray()));
+            Assert.AreEqual("Name", uiDef.UIGrid.SortColumn);
+            Assert.AreEqual("Name", uiDef.UIGrid[0].PropertyName);
+            Assert.AreEqual("Name", uiDef.UIGrid.FilterDef[0].PropertyName);
+        }
+
+        [Test]
+        public void ClassDefExporter_UpdateBOStatus_WalksTheWholeModel()
+        {
+            var customer = AddClass("Customer");
+            var orders = Relate(customer, AddClass("Order"), RelationshipCardinality.ManyToOne);
+            var uc = customer.CreateUnsavedUniqueConstraint(customer.Properties.ToList());
+            customer.UIViews.CreateBusinessObject().UIFormInfo = new UIBOEditorCreator().CreateBOEditor(customer);
+
+            new ClassDefExporter().UpdateBOStatus(Solution, ClassDefExporter.UpdateBOAndGeneratedPropToDirty);
+
+            var field = customer.UIViews[0].UIFormInfo.UITabs[0].UIColumnLayouts[0].UIFields[0];
+            var all = new IBusinessObject[] {Solution, Solution.PropertyTypes[0], Solution.DefaultAssembly, customer, customer.ObjectIdentity, orders,
+                orders.ReverseRelationship, orders.RelationshipProperties[0], orders.RelatedClass.Properties[1], uc, uc.UniqueConstraintProperties[0], field};
+            Assert.IsTrue(all.All(bo => true.Equals(bo.Props["Generated"].Value)));
+        }
     }
 }
