@@ -261,5 +261,18 @@ namespace FireStarterModeller.Tests
                 orders.ReverseRelationship, orders.RelationshipProperties[0], orders.RelatedClass.Properties[1], uc, uc.UniqueConstraintProperties[0], field};
             Assert.IsTrue(all.All(bo => true.Equals(bo.Props["Generated"].Value)));
         }
+
+        [Test]
+        public void ConfigurationExporter_ExportSolution_SavesTheSolutionThroughTheDataStore()
+        {
+            AddClass("Customer").UIViews.CreateBusinessObject();
+            DataFileSettings.Default.CopyFile = System.IO.Path.GetTempFileName();
+
+            new ConfigurationExporter().ExportSolution(Solution, false);
+
+            Assert.IsFalse(Solution.Status.IsNew);
+            Assert.AreEqual("Customer", Broker.GetBusinessObjectCollection<DMClass>(null).Single().ClassNameBO);
+            Assert.AreEqual(1, Broker.GetBusinessObjectCollection<UIField>(null).Count);
+        }
     }
 }
