@@ -55,7 +55,7 @@ namespace Habanero.DB
         {
             var builder = new MySqlConnectionStringBuilder {Server = Server, Database = Database ?? "", UserID = UserName ?? "", Password = Password ?? ""};
             if (!string.IsNullOrEmpty(Port)) builder.Port = uint.Parse(Port);
-            builder.SslMode = MySqlSslMode.None;
+            builder.SslMode = MySqlSslMode.Disabled;
             return builder.ConnectionString;
         }
     }
