@@ -4,6 +4,7 @@ namespace Firestarter.DB.Schema.UI
     using System.Linq;
     using Firestarter.DB.Schema.BO;
     using FireStarter.Base;
+    using BusinessObjectMerger = FireStarter.Base.BusinessObjectMerger;
     using Habanero.Base;
     using Habanero.BO;
     using Habanero.Faces.Base;
