@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 using Firestarter.DB.Schema.BO;
-using Firestarter.DB.Schema.Logic;
 using Habanero.Base;
 using Habanero.BO;
 using Habanero.Faces.Win;
@@ -26,14 +25,13 @@ namespace FireStarterModeller.UI
         }
 
         /// <summary>
-        /// Loads the class definitions, keeps the business objects in memory, registers the mergers of the
-        /// database schema and shows errors in a message box.
+        /// Loads the class definitions, keeps the business objects in memory and shows errors in a message box.
         /// </summary>
         public static void Setup()
         {
             SchemaClassDefLoader.LoadClassDefs();
-            SchemaMerger.SetupMergeableBORegistry();
             BORegistry.DataAccessor = new DataAccessorInMemory();
+            Firestarter.DB.Schema.Logic.SchemaMerger.SetupMergeableBORegistry();
             GlobalRegistry.UIExceptionNotifier = new FormExceptionNotifier();
         }
 
