@@ -49,6 +49,7 @@ namespace FireStarterModeller.UI
             SchemaClassDefLoader.LoadClassDefs();
             ModelClassDefLoader.LoadClassDefs();
             BORegistry.DataAccessor = new DataAccessorInMemory();
+            Firestarter.DB.Schema.Logic.SchemaMerger.SetupMergeableBORegistry();
             GlobalRegistry.UIExceptionNotifier = new FormExceptionNotifier();
             Container = new Microsoft.Practices.Unity.UnityContainer();
             Container.RegisterType<IDMRelationship, DMRelationship>(new InjectionConstructor());
