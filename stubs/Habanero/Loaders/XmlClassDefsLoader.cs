@@ -96,18 +96,6 @@ namespace Habanero.BO.Loaders
         }
     }
 
-    /// <summary>Creates the definition objects that the loaders read.</summary>
-    public interface IDefClassFactory
-    {
-        ClassDef CreateClassDef(string assemblyName, string className, PrimaryKeyDef primaryKeyDef, PropDefCol propDefCol,
-                                KeyDefCol keyDefCol, RelationshipDefCol relationshipDefCol, UIDefCol uiDefCol);
-        PropDef CreatePropDef(string propertyName, string assemblyName, string typeName, PropReadWriteRule readWriteRule,
-                              string databaseFieldName, string defaultValueString, bool compulsory, bool autoIncrementing);
-        RelationshipDef CreateRelationshipDef(bool isMultiple, string relationshipName, string relatedAssemblyName, string relatedClassName,
-                                              RelKeyDef relKeyDef, DeleteParentAction deleteParentAction, RelationshipType relationshipType);
-        UIDef CreateUIDef(string name, UIForm uiForm, UIGrid uiGrid);
-    }
-
     /// <summary>Creates the stand-in's definition objects.</summary>
     public class DefClassFactory : IDefClassFactory
     {
@@ -434,5 +422,20 @@ namespace Habanero.BO.Loaders
             }
             return _factory.CreateUIDef(Attr(element, "name", "default"), form, grid);
         }
+    }
+}
+
+namespace Habanero.BO.ClassDefinition
+{
+    /// <summary>Creates the definition objects that the loaders read.</summary>
+    public interface IDefClassFactory
+    {
+        ClassDef CreateClassDef(string assemblyName, string className, PrimaryKeyDef primaryKeyDef, PropDefCol propDefCol,
+                                KeyDefCol keyDefCol, RelationshipDefCol relationshipDefCol, UIDefCol uiDefCol);
+        PropDef CreatePropDef(string propertyName, string assemblyName, string typeName, PropReadWriteRule readWriteRule,
+                              string databaseFieldName, string defaultValueString, bool compulsory, bool autoIncrementing);
+        RelationshipDef CreateRelationshipDef(bool isMultiple, string relationshipName, string relatedAssemblyName, string relatedClassName,
+                                              RelKeyDef relKeyDef, DeleteParentAction deleteParentAction, RelationshipType relationshipType);
+        UIDef CreateUIDef(string name, UIForm uiForm, UIGrid uiGrid);
     }
 }
