@@ -3,6 +3,7 @@ using System.Runtime.Serialization;
 using Habanero.BO;
 using Habanero.BO.ClassDefinition;
 using FireStarter.Base;
+using FireStarterModeller.BO;
 
 namespace Firestarter.DB.Schema.BO
 {
@@ -47,9 +48,9 @@ namespace Firestarter.DB.Schema.BO
                 /// Gets the solution that the database is reverse engineered into.
                 /// </summary>
                 /// <returns>The solution, or null if none has been set.</returns>
-                public IModelElement GetSolution()
+                public DMSolution GetSolution()
                 {
-                        return Parent;
+                        return Parent as DMSolution;
                 }
 
                 IDBDatabase IReverseEngineering.StoredDatabase

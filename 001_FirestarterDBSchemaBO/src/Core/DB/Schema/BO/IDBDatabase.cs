@@ -1,4 +1,5 @@
 using FireStarter.Base;
+using Habanero.BO;
 
 namespace Firestarter.DB.Schema.BO
 {
@@ -7,5 +8,9 @@ namespace Firestarter.DB.Schema.BO
     /// </summary>
     public interface IDBDatabase : IMergableBo
     {
+        /// <summary>
+        /// Gets the tables of the database
+        /// </summary>
+        BusinessObjectCollection<DBTable> Tables { get; }
     }
 }
