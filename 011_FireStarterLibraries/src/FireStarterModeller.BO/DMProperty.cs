@@ -201,6 +201,24 @@ namespace FireStarterModeller.BO
             set { SetPropertyValue("MappedDBColumnID", value); }
         }
 
+        public virtual int? OrdinalPosition
+        {
+            get { return (int?) GetPropertyValue("OrdinalPosition"); }
+            set { SetPropertyValue("OrdinalPosition", value); }
+        }
+
+        public virtual string Description
+        {
+            get { return (string) GetPropertyValue("Description"); }
+            set { SetPropertyValue("Description", value); }
+        }
+
+        public virtual bool? KeepValuePrivate
+        {
+            get { return (bool?) GetPropertyValue("KeepValuePrivate"); }
+            set { SetPropertyValue("KeepValuePrivate", value); }
+        }
+
         public virtual bool? Generated
         {
             get { return (bool?) GetPropertyValue("Generated"); }
