@@ -135,12 +135,12 @@ namespace Firestarter.DB_DomainModel.Logic
 			if (parentProp == null)
 			{
 				AppendPropMissingErrMessage(parentDMClass, dbForeignKey, parentColumn, errorMessages);
-				return true;
+				return false;
 			}
 			if (relatedProp == null)
 			{
 				AppendPropMissingErrMessage(parentDMClass, dbForeignKey, relatedColumn, errorMessages);
-				return true;
+				return false;
 			}
 			return true;
 		}
@@ -152,12 +152,12 @@ namespace Firestarter.DB_DomainModel.Logic
 			if (parentColumn == null)
 			{
 				AppendColumnMissingErrMessage(parentDMClass, dbForeignKey, errorMessages);
-				return true;
+				return false;
 			}
 			if (relatedColumn == null)
 			{
 				AppendColumnMissingErrMessage(parentDMClass, dbForeignKey, errorMessages);
-				return true;
+				return false;
 			}
 			return true;
 		}
