@@ -1,6 +1,7 @@
 using System;
 using System.Windows.Forms;
 using Firestarter.DB.Schema.BO;
+using Firestarter.DB.Schema.Logic;
 using FireStarterModeller.BO;
 using Habanero.Base;
 using Habanero.BO;
@@ -49,7 +50,7 @@ namespace FireStarterModeller.UI
             SchemaClassDefLoader.LoadClassDefs();
             ModelClassDefLoader.LoadClassDefs();
             BORegistry.DataAccessor = new DataAccessorInMemory();
-            Firestarter.DB.Schema.Logic.SchemaMerger.SetupMergeableBORegistry();
+            SchemaMerger.SetupMergeableBORegistry();
             GlobalRegistry.UIExceptionNotifier = new FormExceptionNotifier();
             Container = new Microsoft.Practices.Unity.UnityContainer();
             Container.RegisterType<IDMRelationship, DMRelationship>(new InjectionConstructor());
