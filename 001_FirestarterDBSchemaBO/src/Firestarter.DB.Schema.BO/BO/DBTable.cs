@@ -181,14 +181,14 @@ namespace Firestarter.DB.Schema.BO
                         get { return this.Relationships.GetRelatedCollection<DBKey>("Keys"); }
                 }
                 /// <summary>
-                /// Gets the foreign keys that are in this table (this table is their ParentTable)<br />
+                /// Gets the foreign keys that point to this table (this table is their ParentTable)<br />
                 /// </summary>
                 public virtual BusinessObjectCollection<DBForeignKey> ForeignKeys
                 {
                         get { return this.Relationships.GetRelatedCollection<DBForeignKey>("ForeignKeys"); }
                 }
                 /// <summary>
-                /// Gets the foreign keys that point to this table (this table is their RelatedTable)<br />
+                /// Gets the foreign keys that are in this table (this table is their RelatedTable)<br />
                 /// </summary>
                 public virtual BusinessObjectCollection<DBForeignKey> RelatedForeignKeys
                 {
