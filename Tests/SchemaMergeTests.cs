@@ -5,8 +5,10 @@ using System.IO;
 using System.Linq;
 using Firestarter.DB.Schema.BO;
 using Firestarter.DB.Schema.Logic;
+using Firestarter.DB_DomainModel.Logic;
 using FireStarter.Base;
 using FireStarter.Base.BusinessObjectMerger;
+using FireStarterModeller.BO;
 using FireStarterModeller.UI;
 using Habanero.Base;
 using Habanero.BO;
@@ -26,8 +28,8 @@ namespace FireStarterModeller.Tests
         [SetUp]
         public void SetUp()
         {
-            Program.Setup();
             BusinessObjectManager.Instance.ClearLoadedObjects();
+            Program.Setup();
             GlobalRegistry.UIExceptionNotifier = this;
             _errors.Clear();
             RunSql(File.ReadAllText(Path.Combine(TestContext.CurrentContext.TestDirectory, "SchemaMergeTests.sql")));
@@ -70,9 +72,9 @@ namespace FireStarterModeller.Tests
             Assert.AreEqual(4, customer.Columns.Count);
             Assert.AreSame(Column(customer, "id"), customer.PrimaryKeyDB.PrimaryKeyColumns.Single().Column);
             Assert.AreSame(Column(customer, "email"), customer.Keys.Single(key => key.KeyName == "uq_customer_email").KeyColumns.Single().Column);
-            var foreignKey = database.GetTable("basket").ForeignKeys.Single();
-            Assert.AreSame(customer, foreignKey.RelatedTable);
-            Assert.AreEqual("fk_basket_customer - customer_id_id", foreignKey.ForeignKeyColumns.Single().ToString());
+            var foreignKey = customer.ForeignKeys.Single();
+            Assert.AreSame(database.GetTable("basket"), foreignKey.RelatedTable);
+            Assert.AreEqual("fk_basket_customer - id_customer_id", foreignKey.ForeignKeyColumns.Single().ToString());
             var name = Column(customer, "name");
             Assert.AreEqual(new object[] {"VARCHAR", 50, true, "anon", "full name", 3, false},
                             new object[] {name.DataType, name.DataLength, name.Nullable, name.DefaultValue, name.Comment, name.OrdinalPosition, name.IsAutoIncrementing});
@@ -84,6 +86,20 @@ namespace FireStarterModeller.Tests
                 Assert.AreEqual(ChangeType.Add, bo.PendingChangeType, bo.ToString());
                 Assert.IsTrue(bo.PendingChangeApproved, bo.ToString());
             });
+        }
+
+        [Test]
+        public void MergedSchema_ImportsIntoTheModel_ReferencedTableGetsTheMultipleSide()
+        {
+            var reverseEngineering = Merge();
+            Program.Solution.ReverseEngineering = reverseEngineering;
+            var errors = new DBToDMReverseEngineeringController(Program.Solution).CreateDBToDMImporterFactory().CreateDBChangesImporter()
+                .ImportDBChanges(reverseEngineering.StoredDatabase, reverseEngineering.GetSolution());
+            CollectionAssert.IsEmpty(errors);
+            var baskets = Program.Solution.AllClasses.Cast<DMClass>().Single(dmClass => dmClass.ClassNameBO == "Customer").RelationshipsDM.Single();
+            Assert.AreEqual(new object[] {"Baskets", Cardinality.Multiple, "Customer", Cardinality.Single},
+                            new object[] {baskets.RelationshipName, baskets.Cardinality, baskets.ReverseRelationship.RelationshipName, baskets.ReverseRelationship.Cardinality});
+            Program.Solution.Save();
         }
 
         [Test]
@@ -116,7 +132,7 @@ namespace FireStarterModeller.Tests
             var database = Merge(new ReverseEngineering {DatabaseConnectionInfo = ConnectionInfo(), ReverseEngineeringSettings = settings}).StoredDatabase;
             Assert.AreEqual("basket", database.Tables.Single().TableName);
             Assert.AreEqual(0, database.Views.Count);
-            Assert.AreEqual(0, database.Tables[0].ForeignKeys.Count);
+            Assert.AreEqual(0, database.Tables[0].RelatedForeignKeys.Count);
             StringAssert.Contains("SchemaMerger: You cannot Update the Foreign Key fk_basket_customer", _errors.Single());
         }
 

@@ -15,8 +15,8 @@ namespace FireStarterModeller.Tests
         [SetUp]
         public void SetUp()
         {
-            Program.Setup();
             BusinessObjectManager.Instance.ClearLoadedObjects();
+            Program.Setup();
         }
 
         private static DBTable AddTable(DBDatabase database, string name, params string[] columnNames)
@@ -38,8 +38,8 @@ namespace FireStarterModeller.Tests
             var uniqueKey = new DBKey {KeyName = "uq_email"};
             customer.Keys.Add(uniqueKey);
             uniqueKey.AddColumnInfo(customer.Columns[1]);
-            var foreignKey = new DBForeignKey {ForeignKeyName = "fk_order_customer", ParentTable = order, RelatedTable = customer};
-            foreignKey.AddColumnInfo(order.Columns[1], customer.Columns[0]);
+            var foreignKey = new DBForeignKey {ForeignKeyName = "fk_order_customer", ParentTable = customer, RelatedTable = order};
+            foreignKey.AddColumnInfo(customer.Columns[0], order.Columns[1]);
 
             database.Save();
             BusinessObjectManager.Instance.ClearLoadedObjects();
@@ -50,9 +50,9 @@ namespace FireStarterModeller.Tests
             Assert.AreEqual(2, loaded.Tables.Count);
             Assert.AreEqual("id", loadedCustomer.PrimaryKeyDB.PrimaryKeyColumns.Single().Column.ColumnName);
             Assert.AreEqual("email", loadedCustomer.Keys.Single().Columns.Single().ColumnName);
-            var loadedForeignKey = loaded.GetTable("order").ForeignKeys.Single();
-            Assert.AreSame(loadedCustomer, loadedForeignKey.RelatedTable);
-            Assert.AreEqual("fk_order_customer - customer_id_id", loadedForeignKey.ForeignKeyColumns.Single().ToString());
+            var loadedForeignKey = loadedCustomer.ForeignKeys.Single();
+            Assert.AreSame(loaded.GetTable("order"), loadedForeignKey.RelatedTable);
+            Assert.AreEqual("fk_order_customer - id_customer_id", loadedForeignKey.ForeignKeyColumns.Single().ToString());
         }
 
         [Test]
@@ -90,10 +90,10 @@ namespace FireStarterModeller.Tests
             var order = AddTable(database, "order", "customer_id");
             var customer = AddTable(database, "customer", "id");
             var foreignKey = new DBForeignKey {ForeignKeyName = "fk"};
-            var column = foreignKey.AddColumnInfo(order.Columns[0], customer.Columns[0]);
-            Assert.AreSame(column, foreignKey.AddColumnInfo(order.Columns[0], customer.Columns[0]));
+            var column = foreignKey.AddColumnInfo(customer.Columns[0], order.Columns[0]);
+            Assert.AreSame(column, foreignKey.AddColumnInfo(customer.Columns[0], order.Columns[0]));
             Assert.AreEqual(1, foreignKey.ForeignKeyColumns.Count);
-            Assert.AreSame(column, foreignKey.GetForeignKeyColumnInfo("customer_id"));
+            Assert.AreSame(column, foreignKey.GetForeignKeyColumnInfo("id"));
             Assert.IsNull(foreignKey.GetForeignKeyColumnInfo(""));
         }
 

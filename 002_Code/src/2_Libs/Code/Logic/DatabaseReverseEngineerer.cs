@@ -152,7 +152,9 @@ namespace Firestarter.DB.Schema.Logic
         }
 
         /// <summary>
-        /// Adds to the table its foreign keys, from the rows of the foreign key columns data table that are for the table.
+        /// Adds the table's foreign keys, from the rows of the foreign key columns data table that are for the table.
+        /// As DBForeignKey and the DB-to-model importer have it, a foreign key's ParentTable is the table it points to
+        /// and its RelatedTable the table it is in (each column pairs the referenced column with the key's column).
         /// A foreign key whose referenced table is not in the database is left out, and the error shown
         /// through the <see cref="GlobalRegistry.UIExceptionNotifier"/>.
         /// </summary>
@@ -170,10 +172,10 @@ namespace Firestarter.DB.Schema.Logic
                         throw new HabaneroApplicationException(string.Format("You cannot Update the Foreign Key {0} for table {1} since the referenced table {2} does not exist in the schema",
                                                                              keyRows.Key, dbTable.TableName, relatedTableName));
                     }
-                    var foreignKey = new DBForeignKey {ForeignKeyName = keyRows.Key, ParentTable = dbTable, RelatedTable = relatedTable};
+                    var foreignKey = new DBForeignKey {ForeignKeyName = keyRows.Key, ParentTable = relatedTable, RelatedTable = dbTable};
                     foreach (var row in keyRows)
                     {
-                        foreignKey.AddColumnInfo(GetColumn(dbTable, row["COLUMN_NAME"]), GetColumn(relatedTable, row["REFERENCED_COLUMN_NAME"]));
+                        foreignKey.AddColumnInfo(GetColumn(relatedTable, row["REFERENCED_COLUMN_NAME"]), GetColumn(dbTable, row["COLUMN_NAME"]));
                     }
                 }
                 catch (Exception ex)
