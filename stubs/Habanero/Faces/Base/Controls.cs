@@ -149,6 +149,14 @@ namespace Habanero.Faces.Base
         IButtonGroupControl CreateButtonGroupControl();
         BorderLayoutManager CreateBorderLayoutManager(IControlHabanero control);
         DialogResult ShowMessageBox(string message, string title, MessageBoxButtons buttons, MessageBoxIcon icon);
+
+        // Grids and selectors
+
+        // Panels, business-object editor forms and trees
+
+        // Wizards
+
+        // Text editors
     }
 
     /// <summary>The control factory that the program's screens use.</summary>

@@ -274,5 +274,13 @@ namespace Habanero.Faces.Win
             return (Base.DialogResult) MessageBox.Show(message, title,
                 (System.Windows.Forms.MessageBoxButtons) buttons, (System.Windows.Forms.MessageBoxIcon) icon);
         }
+
+        // Grids and selectors
+
+        // Panels, business-object editor forms and trees
+
+        // Wizards
+
+        // Text editors
     }
 }
