@@ -1,4 +1,5 @@
 using System.Linq;
+using FireStarter.Base;
 using FireStarterModeller.BO;
 using Habanero.Base;
 using Habanero.BO.ClassDefinition;
@@ -10,7 +11,7 @@ namespace FireStarterModeller.Logic
     /// Converts the domain model to the class definitions of <see cref="Entity"/> objects (Entity_ClassName), and
     /// loads them (in place of earlier ones of the same classes) so that entities of the model's classes can be created.
     /// </summary>
-    public class DMToEntityClassDefsConverter
+    public class DMToEntityClassDefsConverter : IConverter<DMSolution, ClassDefCol>
     {
         /// <summary>
         /// Returns the entity class definitions of all the classes of the solution, after loading them.

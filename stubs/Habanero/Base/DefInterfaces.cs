@@ -1,6 +1,7 @@
 // Stand-in for Habanero (Chillisoft), written from what FireStarter Modeller calls; not Habanero's own code.
 using System.Collections;
 using System.Collections.Generic;
+using Habanero.BO.ClassDefinition;
 
 namespace Habanero.Base
 {
@@ -93,6 +94,10 @@ namespace Habanero.Base
         IUIGrid UIGrid { get; }
     }
 
+}
+
+namespace Habanero.BO.ClassDefinition
+{
     /// <summary>A grid definition.</summary>
     public interface IUIGrid
     {

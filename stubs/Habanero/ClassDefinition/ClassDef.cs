@@ -281,9 +281,12 @@ namespace Habanero.Base
             return classDef;
         }
 
+        /// <summary>The class def with the given class name (or class name and type parameter, as in Entity_Customer), or null.</summary>
         public ClassDef FindByClassName(string className)
         {
-            return _classDefs.FirstOrDefault(def => string.Equals(def.ClassName, className, StringComparison.OrdinalIgnoreCase));
+            return _classDefs.FirstOrDefault(def => string.Equals(def.ClassName, className, StringComparison.OrdinalIgnoreCase))
+                ?? _classDefs.FirstOrDefault(def => !string.IsNullOrEmpty(def.TypeParameter)
+                    && string.Equals(def.ClassName + "_" + def.TypeParameter, className, StringComparison.OrdinalIgnoreCase));
         }
 
         internal ClassDef FindByKey(string key)

@@ -118,7 +118,7 @@ namespace Habanero.BO.Loaders
             return new SingleRelationshipDef(relationshipName, relatedAssemblyName, relatedClassName, relKeyDef, deleteParentAction, relationshipType);
         }
 
-        public UIDef CreateUIDef(string name, UIForm uiForm, UIGrid uiGrid) { return new UIDef(name, uiForm, uiGrid); }
+        public virtual IUIDef CreateUIDef(string name, UIForm uiForm, UIGrid uiGrid) { return new UIDef(name, uiForm, uiGrid); }
     }
 
     /// <summary>Reads class definitions from class-def XML (a &lt;classes&gt; element).</summary>
@@ -182,9 +182,21 @@ namespace Habanero.BO.Loaders
             _defClassFactory = defClassFactory ?? new DefClassFactory();
         }
 
-        public UIDef LoadUIDef(string xml)
+        /// <summary>
+        /// Returns the UI definition that the factory makes of the XML; for XML that is not a valid &lt;ui&gt; element,
+        /// tells the user (GlobalRegistry.UIExceptionNotifier) what is wrong and returns null.
+        /// </summary>
+        public IUIDef LoadUIDef(string xml)
         {
-            return new XmlDefParser(_defClassFactory).ReadUI(XmlDefParser.Parse(xml, "ui", _dtdLoader));
+            try
+            {
+                return new XmlDefParser(_defClassFactory).ReadUI(XmlDefParser.Parse(xml, "ui", _dtdLoader));
+            }
+            catch (InvalidXmlDefinitionException ex)
+            {
+                GlobalRegistry.UIExceptionNotifier.Notify(ex, "There was a problem parsing the xml:", "Invalid Xml");
+                return null;
+            }
         }
     }
 
@@ -291,7 +303,7 @@ namespace Habanero.BO.Loaders
             foreach (var relationshipElement in element.Elements("relationship")) relationshipDefs.Add(ReadRelationship(relationshipElement, assemblyName));
 
             var uiDefs = new UIDefCol();
-            foreach (var uiElement in element.Elements("ui")) uiDefs.Add(ReadUI(uiElement));
+            foreach (var uiElement in element.Elements("ui")) uiDefs.Add((UIDef) ReadUI(uiElement));
 
             var classDef = _factory.CreateClassDef(assemblyName, className, primaryKeyDef, propDefs, keyDefs, relationshipDefs, uiDefs);
             classDef.TableName = Attr(element, "table", className);
@@ -370,7 +382,7 @@ namespace Habanero.BO.Loaders
             return relationshipDef;
         }
 
-        public UIDef ReadUI(XElement element)
+        public IUIDef ReadUI(XElement element)
         {
             UIGrid grid = null;
             var gridElement = element.Element("grid");
@@ -436,6 +448,6 @@ namespace Habanero.BO.ClassDefinition
                               string databaseFieldName, string defaultValueString, bool compulsory, bool autoIncrementing);
         RelationshipDef CreateRelationshipDef(bool isMultiple, string relationshipName, string relatedAssemblyName, string relatedClassName,
                                               RelKeyDef relKeyDef, DeleteParentAction deleteParentAction, RelationshipType relationshipType);
-        UIDef CreateUIDef(string name, UIForm uiForm, UIGrid uiGrid);
+        IUIDef CreateUIDef(string name, UIForm uiForm, UIGrid uiGrid);
     }
 }
