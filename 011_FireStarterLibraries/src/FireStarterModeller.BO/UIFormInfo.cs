@@ -9,7 +9,7 @@ namespace FireStarterModeller.BO
     /// Business object class for UIFormInfo: the form of a <see cref="UIView"/>, made of tabs.
     /// </summary>
     [Serializable]
-    public class UIFormInfo : BusinessObject
+    public class UIFormInfo : BusinessObject, IUIForm
     {
         /// <summary>
         /// Constructor to initialise a new business object
@@ -48,5 +48,7 @@ namespace FireStarterModeller.BO
             get { return (int?) GetPropertyValue("Height"); }
             set { SetPropertyValue("Height", value); }
         }
+
+        int IUIForm.Count { get { return UITabs.Count; } }
     }
 }

@@ -9,7 +9,7 @@ namespace FireStarterModeller.BO
     /// Business object class for UIGridInfo: the grid of a <see cref="UIView"/>, with its columns and filter.
     /// </summary>
     [Serializable]
-    public class UIGridInfo : BusinessObject
+    public class UIGridInfo : BusinessObject, IUIGrid
     {
         /// <summary>
         /// Constructor to initialise a new business object
@@ -47,5 +47,7 @@ namespace FireStarterModeller.BO
             get { return (string) GetPropertyValue("SortColumn"); }
             set { SetPropertyValue("SortColumn", value); }
         }
+
+        int IUIGrid.Count { get { return UIColumns.Count; } }
     }
 }

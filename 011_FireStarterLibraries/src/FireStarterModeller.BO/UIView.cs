@@ -3,6 +3,7 @@ using System.Runtime.Serialization;
 using FireStarter.Base;
 using Habanero.Base.Exceptions;
 using Habanero.BO;
+using Habanero.Base;
 using Habanero.BO.ClassDefinition;
 
 namespace FireStarterModeller.BO
@@ -12,7 +13,7 @@ namespace FireStarterModeller.BO
     /// made of a form (<see cref="UIFormInfo"/>) and a grid (<see cref="UIGridInfo"/>).
     /// </summary>
     [Serializable]
-    public class UIView : BusinessObject, IModelElement
+    public class UIView : BusinessObject, IModelElement, IUIDef
     {
         /// <summary>
         /// Constructor to initialise a new business object
@@ -65,5 +66,9 @@ namespace FireStarterModeller.BO
             get { return Relationships.GetRelatedObject<UIGridInfo>("UIGridInfo"); }
             set { Relationships.SetRelatedObject("UIGridInfo", value); }
         }
+
+        string IUIDef.Name { get { return ViewName; } }
+        IUIForm IUIDef.UIForm { get { return UIFormInfo; } }
+        IUIGrid IUIDef.UIGrid { get { return UIGridInfo; } }
     }
 }
