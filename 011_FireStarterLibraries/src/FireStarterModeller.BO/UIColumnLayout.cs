@@ -1,5 +1,7 @@
 using System;
 using System.Runtime.Serialization;
+using FireStarter.Base;
+using Habanero.Base.Exceptions;
 using Habanero.BO;
 using Habanero.BO.ClassDefinition;
 
@@ -9,7 +11,7 @@ namespace FireStarterModeller.BO
     /// Business object class for UIColumnLayout: a column of fields on a <see cref="UITab"/>.
     /// </summary>
     [Serializable]
-    public class UIColumnLayout : BusinessObject
+    public class UIColumnLayout : BusinessObject, IModelElement
     {
         /// <summary>
         /// Constructor to initialise a new business object
@@ -35,6 +37,12 @@ namespace FireStarterModeller.BO
         {
             get { return (int?) GetPropertyValue("Width"); }
             set { SetPropertyValue("Width", value); }
+        }
+
+        IModelElement IModelElement.Parent
+        {
+            get { return (IModelElement) Relationships.GetRelatedObject("UITab"); }
+            set { throw new HabaneroDeveloperException("Set the parent of the UIColumnLayout by setting the related UITab", ""); }
         }
     }
 }

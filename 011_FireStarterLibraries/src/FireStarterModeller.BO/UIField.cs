@@ -1,5 +1,7 @@
 using System;
 using System.Runtime.Serialization;
+using FireStarter.Base;
+using Habanero.Base.Exceptions;
 using Habanero.BO;
 using Habanero.BO.ClassDefinition;
 
@@ -9,7 +11,7 @@ namespace FireStarterModeller.BO
     /// Business object class for UIField: a field (a property shown in a control) of a <see cref="UIColumnLayout"/> of a form.
     /// </summary>
     [Serializable]
-    public class UIField : BusinessObject
+    public class UIField : BusinessObject, IModelElement
     {
         /// <summary>
         /// Constructor to initialise a new business object
@@ -54,6 +56,12 @@ namespace FireStarterModeller.BO
         {
             get { return (string) GetPropertyValue("ToolTipText"); }
             set { SetPropertyValue("ToolTipText", value); }
+        }
+
+        IModelElement IModelElement.Parent
+        {
+            get { return (IModelElement) Relationships.GetRelatedObject("UIColumnLayout"); }
+            set { throw new HabaneroDeveloperException("Set the parent of the UIField by setting the related UIColumnLayout", ""); }
         }
     }
 }

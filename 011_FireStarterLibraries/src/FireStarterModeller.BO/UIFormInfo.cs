@@ -1,5 +1,7 @@
 using System;
 using System.Runtime.Serialization;
+using FireStarter.Base;
+using Habanero.Base.Exceptions;
 using Habanero.BO;
 using Habanero.BO.ClassDefinition;
 
@@ -9,7 +11,7 @@ namespace FireStarterModeller.BO
     /// Business object class for UIFormInfo: the form of a <see cref="UIView"/>, made of tabs.
     /// </summary>
     [Serializable]
-    public class UIFormInfo : BusinessObject, IUIForm
+    public class UIFormInfo : BusinessObject, IUIForm, IModelElement
     {
         /// <summary>
         /// Constructor to initialise a new business object
@@ -50,5 +52,11 @@ namespace FireStarterModeller.BO
         }
 
         int IUIForm.Count { get { return UITabs.Count; } }
+
+        IModelElement IModelElement.Parent
+        {
+            get { return (IModelElement) Relationships.GetRelatedObject("UIView"); }
+            set { throw new HabaneroDeveloperException("Set the parent of the UIFormInfo by setting the related UIView", ""); }
+        }
     }
 }

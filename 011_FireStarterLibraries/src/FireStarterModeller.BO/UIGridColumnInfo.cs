@@ -1,5 +1,7 @@
 using System;
 using System.Runtime.Serialization;
+using FireStarter.Base;
+using Habanero.Base.Exceptions;
 using Habanero.BO;
 using Habanero.BO.ClassDefinition;
 
@@ -9,7 +11,7 @@ namespace FireStarterModeller.BO
     /// Business object class for UIGridColumnInfo: a column (showing a property) of a <see cref="UIGridInfo"/>.
     /// </summary>
     [Serializable]
-    public class UIGridColumnInfo : BusinessObject
+    public class UIGridColumnInfo : BusinessObject, IModelElement
     {
         /// <summary>
         /// Constructor to initialise a new business object
@@ -59,6 +61,12 @@ namespace FireStarterModeller.BO
         public virtual BusinessObjectCollection<UIParameter> UIParameters
         {
             get { return Relationships.GetRelatedCollection<UIParameter>("UIParameters"); }
+        }
+
+        IModelElement IModelElement.Parent
+        {
+            get { return (IModelElement) Relationships.GetRelatedObject("UIGridInfo"); }
+            set { throw new HabaneroDeveloperException("Set the parent of the UIGridColumnInfo by setting the related UIGridInfo", ""); }
         }
     }
 }

@@ -1,5 +1,7 @@
 using System;
 using System.Runtime.Serialization;
+using FireStarter.Base;
+using Habanero.Base.Exceptions;
 using Habanero.BO;
 using Habanero.BO.ClassDefinition;
 
@@ -9,7 +11,7 @@ namespace FireStarterModeller.BO
     /// Business object class for UIGridFilter: the filter of a <see cref="UIGridInfo"/>, made of filter properties.
     /// </summary>
     [Serializable]
-    public class UIGridFilter : BusinessObject
+    public class UIGridFilter : BusinessObject, IModelElement
     {
         /// <summary>
         /// Constructor to initialise a new business object
@@ -35,6 +37,12 @@ namespace FireStarterModeller.BO
         {
             get { return (string) GetPropertyValue("FilterMode"); }
             set { SetPropertyValue("FilterMode", value); }
+        }
+
+        IModelElement IModelElement.Parent
+        {
+            get { return (IModelElement) Relationships.GetRelatedObject("UIGridInfo"); }
+            set { throw new HabaneroDeveloperException("Set the parent of the UIGridFilter by setting the related UIGridInfo", ""); }
         }
     }
 }

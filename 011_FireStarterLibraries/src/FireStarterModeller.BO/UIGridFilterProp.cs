@@ -1,5 +1,7 @@
 using System;
 using System.Runtime.Serialization;
+using FireStarter.Base;
+using Habanero.Base.Exceptions;
 using Habanero.BO;
 using Habanero.BO.ClassDefinition;
 
@@ -9,7 +11,7 @@ namespace FireStarterModeller.BO
     /// Business object class for UIGridFilterProp: a property that a <see cref="UIGridFilter"/> filters on.
     /// </summary>
     [Serializable]
-    public class UIGridFilterProp : BusinessObject
+    public class UIGridFilterProp : BusinessObject, IModelElement
     {
         /// <summary>
         /// Constructor to initialise a new business object
@@ -47,6 +49,12 @@ namespace FireStarterModeller.BO
         public virtual BusinessObjectCollection<UIParameter> UIParameters
         {
             get { return Relationships.GetRelatedCollection<UIParameter>("UIParameters"); }
+        }
+
+        IModelElement IModelElement.Parent
+        {
+            get { return (IModelElement) Relationships.GetRelatedObject("UIGridFilter"); }
+            set { throw new HabaneroDeveloperException("Set the parent of the UIGridFilterProp by setting the related UIGridFilter", ""); }
         }
     }
 }

@@ -1,5 +1,7 @@
 using System;
 using System.Runtime.Serialization;
+using FireStarter.Base;
+using Habanero.Base.Exceptions;
 using Habanero.BO;
 using Habanero.BO.ClassDefinition;
 
@@ -9,7 +11,7 @@ namespace FireStarterModeller.BO
     /// Business object class for UIGridInfo: the grid of a <see cref="UIView"/>, with its columns and filter.
     /// </summary>
     [Serializable]
-    public class UIGridInfo : BusinessObject, IUIGrid
+    public class UIGridInfo : BusinessObject, IUIGrid, IModelElement
     {
         /// <summary>
         /// Constructor to initialise a new business object
@@ -49,5 +51,11 @@ namespace FireStarterModeller.BO
         }
 
         int IUIGrid.Count { get { return UIColumns.Count; } }
+
+        IModelElement IModelElement.Parent
+        {
+            get { return (IModelElement) Relationships.GetRelatedObject("UIView"); }
+            set { throw new HabaneroDeveloperException("Set the parent of the UIGridInfo by setting the related UIView", ""); }
+        }
     }
 }

@@ -1,5 +1,7 @@
 using System;
 using System.Runtime.Serialization;
+using FireStarter.Base;
+using Habanero.Base.Exceptions;
 using Habanero.BO;
 using Habanero.BO.ClassDefinition;
 
@@ -9,7 +11,7 @@ namespace FireStarterModeller.BO
     /// Business object class for UIParameter: a name/value parameter of a grid column or grid filter property.
     /// </summary>
     [Serializable]
-    public class UIParameter : BusinessObject
+    public class UIParameter : BusinessObject, IModelElement
     {
         /// <summary>
         /// Constructor to initialise a new business object
@@ -36,6 +38,12 @@ namespace FireStarterModeller.BO
         {
             get { return (string) GetPropertyValue("Value"); }
             set { SetPropertyValue("Value", value); }
+        }
+
+        IModelElement IModelElement.Parent
+        {
+            get { return (IModelElement) Relationships.GetRelatedObject("UIGridColumnInfo") ?? (IModelElement) Relationships.GetRelatedObject("UIGridFilterProp"); }
+            set { throw new HabaneroDeveloperException("Set the parent of the UIParameter by adding it to the parameters of a grid column or filter property", ""); }
         }
     }
 }

@@ -1,5 +1,7 @@
 using System;
 using System.Runtime.Serialization;
+using FireStarter.Base;
+using Habanero.Base.Exceptions;
 using Habanero.BO;
 using Habanero.BO.ClassDefinition;
 
@@ -9,7 +11,7 @@ namespace FireStarterModeller.BO
     /// Business object class for UITab: a tab of a <see cref="UIFormInfo"/>, made of column layouts.
     /// </summary>
     [Serializable]
-    public class UITab : BusinessObject
+    public class UITab : BusinessObject, IModelElement
     {
         /// <summary>
         /// Constructor to initialise a new business object
@@ -35,6 +37,12 @@ namespace FireStarterModeller.BO
         {
             get { return (string) GetPropertyValue("Name"); }
             set { SetPropertyValue("Name", value); }
+        }
+
+        IModelElement IModelElement.Parent
+        {
+            get { return (IModelElement) Relationships.GetRelatedObject("UIFormInfo"); }
+            set { throw new HabaneroDeveloperException("Set the parent of the UITab by setting the related UIFormInfo", ""); }
         }
     }
 }

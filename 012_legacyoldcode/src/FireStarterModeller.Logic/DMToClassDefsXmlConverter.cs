@@ -14,7 +14,7 @@ namespace FireStarterModeller.Logic
     public interface IDMToClassDefsXmlConverter
     {
         /// <summary>
-        /// Returns the class-def XML of the solution (&lt;classes&gt;), the class (&lt;class&gt;) or the UI view (&lt;ui&gt;).
+        /// Returns the class-def XML of the solution (&lt;classes&gt;), the class (&lt;class&gt;), the UI view (&lt;ui&gt;) or a part of a UI view.
         /// </summary>
         string ConvertToXml(IModelElement modelElement);
     }
@@ -45,14 +45,15 @@ namespace FireStarterModeller.Logic
         }
 
         /// <summary>
-        /// Returns the class-def XML of a solution, a class or a UI view.
+        /// Returns the class-def XML of a solution, a class, a UI view or a part of a UI view (e.g. a grid column).
         /// </summary>
         public string ConvertToXml(IModelElement modelElement)
         {
             if (modelElement is DMSolution) return ConvertToXml((DMSolution) modelElement);
             if (modelElement is DMClass) return ConvertToXml((DMClass) modelElement);
-            if (modelElement is UIView) return CreateUIElement((UIView) modelElement).ToString();
-            throw new ArgumentException("Only a solution, a class or a UI view can be converted to class-def XML.", "modelElement");
+            var uiPartElement = CreateUIPartElement(modelElement);
+            if (uiPartElement != null) return uiPartElement.ToString();
+            throw new ArgumentException("Only a solution, a class, a UI view or a part of one can be converted to class-def XML.", "modelElement");
         }
 
         /// <summary>
@@ -173,38 +174,78 @@ namespace FireStarterModeller.Logic
 
         private static XElement CreateUIElement(UIView uiView)
         {
-            var uiElement = new XElement("ui", Attr("name", uiView.ViewName));
-            var grid = uiView.UIGridInfo;
-            if (grid != null)
-            {
-                var gridElement = new XElement("grid", Attr("sortColumn", grid.SortColumn),
-                    grid.UIColumns.Select(column => new XElement("column", Attr("property", column.PropertyName), Attr("heading", column.Heading),
-                        Attr("width", column.Width), Attr("editable", column.Editable), Attr("alignment", column.Alignment),
-                        CreateParameterElements(column.UIParameters))));
-                var filter = grid.UIGridFilter;
-                if (filter != null)
-                {
-                    gridElement.Add(new XElement("filter", Attr("filterMode", filter.FilterMode),
-                        filter.UIGridFilterProps.Select(filterProp => new XElement("filterProperty", Attr("name", filterProp.PropertyName),
-                            Attr("label", filterProp.LabelText), Attr("operator", filterProp.FilterClauseOp), CreateParameterElements(filterProp.UIParameters)))));
-                }
-                uiElement.Add(gridElement);
-            }
-            var form = uiView.UIFormInfo;
-            if (form != null)
-            {
-                uiElement.Add(new XElement("form", Attr("title", form.Title), Attr("width", form.Width), Attr("height", form.Height),
-                    form.UITabs.Select(tab => new XElement("tab", Attr("name", tab.Name),
-                        tab.UIColumnLayouts.Select(column => new XElement("columnLayout", Attr("width", column.Width),
-                            column.UIFields.Select(field => new XElement("field", Attr("property", field.PropertyName), Attr("label", field.LabelText),
-                                Attr("editable", field.Editable), Attr("toolTipText", field.ToolTipText), Attr("showAsCompulsory", field.ShowAsCompulsory)))))))));
-            }
-            return uiElement;
+            return new XElement("ui", Attr("name", uiView.ViewName),
+                uiView.UIGridInfo == null ? null : CreateGridElement(uiView.UIGridInfo),
+                uiView.UIFormInfo == null ? null : CreateFormElement(uiView.UIFormInfo));
         }
 
-        private static IEnumerable<XElement> CreateParameterElements(BusinessObjectCollection<UIParameter> parameters)
+        /// <summary>
+        /// Creates the element of a UI view or of one of its parts (grid, column, filter, filter property, form, tab,
+        /// column layout, field, parameter), or null for any other model element.
+        /// </summary>
+        private static XElement CreateUIPartElement(IModelElement modelElement)
         {
-            return parameters.Select(parameter => new XElement("parameter", Attr("name", parameter.Name), Attr("value", parameter.Value ?? "")));
+            if (modelElement is UIView) return CreateUIElement((UIView) modelElement);
+            if (modelElement is UIGridInfo) return CreateGridElement((UIGridInfo) modelElement);
+            if (modelElement is UIGridColumnInfo) return CreateColumnElement((UIGridColumnInfo) modelElement);
+            if (modelElement is UIGridFilter) return CreateFilterElement((UIGridFilter) modelElement);
+            if (modelElement is UIGridFilterProp) return CreateFilterPropElement((UIGridFilterProp) modelElement);
+            if (modelElement is UIFormInfo) return CreateFormElement((UIFormInfo) modelElement);
+            if (modelElement is UITab) return CreateTabElement((UITab) modelElement);
+            if (modelElement is UIColumnLayout) return CreateColumnLayoutElement((UIColumnLayout) modelElement);
+            if (modelElement is UIField) return CreateFieldElement((UIField) modelElement);
+            if (modelElement is UIParameter) return CreateParameterElement((UIParameter) modelElement);
+            return null;
+        }
+
+        private static XElement CreateGridElement(UIGridInfo grid)
+        {
+            return new XElement("grid", Attr("sortColumn", grid.SortColumn), grid.UIColumns.Select(CreateColumnElement),
+                grid.UIGridFilter == null ? null : CreateFilterElement(grid.UIGridFilter));
+        }
+
+        private static XElement CreateColumnElement(UIGridColumnInfo column)
+        {
+            return new XElement("column", Attr("property", column.PropertyName), Attr("heading", column.Heading),
+                Attr("width", column.Width), Attr("editable", column.Editable), Attr("alignment", column.Alignment),
+                column.UIParameters.Select(CreateParameterElement));
+        }
+
+        private static XElement CreateFilterElement(UIGridFilter filter)
+        {
+            return new XElement("filter", Attr("filterMode", filter.FilterMode), filter.UIGridFilterProps.Select(CreateFilterPropElement));
+        }
+
+        private static XElement CreateFilterPropElement(UIGridFilterProp filterProp)
+        {
+            return new XElement("filterProperty", Attr("name", filterProp.PropertyName), Attr("label", filterProp.LabelText),
+                Attr("operator", filterProp.FilterClauseOp), filterProp.UIParameters.Select(CreateParameterElement));
+        }
+
+        private static XElement CreateFormElement(UIFormInfo form)
+        {
+            return new XElement("form", Attr("title", form.Title), Attr("width", form.Width), Attr("height", form.Height), form.UITabs.Select(CreateTabElement));
+        }
+
+        private static XElement CreateTabElement(UITab tab)
+        {
+            return new XElement("tab", Attr("name", tab.Name), tab.UIColumnLayouts.Select(CreateColumnLayoutElement));
+        }
+
+        private static XElement CreateColumnLayoutElement(UIColumnLayout column)
+        {
+            return new XElement("columnLayout", Attr("width", column.Width), column.UIFields.Select(CreateFieldElement));
+        }
+
+        private static XElement CreateFieldElement(UIField field)
+        {
+            return new XElement("field", Attr("property", field.PropertyName), Attr("label", field.LabelText),
+                Attr("editable", field.Editable), Attr("toolTipText", field.ToolTipText), Attr("showAsCompulsory", field.ShowAsCompulsory));
+        }
+
+        private static XElement CreateParameterElement(UIParameter parameter)
+        {
+            return new XElement("parameter", Attr("name", parameter.Name), Attr("value", parameter.Value ?? ""));
         }
 
         /// <summary>
