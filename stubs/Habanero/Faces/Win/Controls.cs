@@ -269,7 +269,7 @@ namespace Habanero.Faces.Win
             return new BorderLayoutManagerWin(control, this);
         }
 
-        public Base.DialogResult ShowMessageBox(string message, string title, Base.MessageBoxButtons buttons, Base.MessageBoxIcon icon)
+        public virtual Base.DialogResult ShowMessageBox(string message, string title, Base.MessageBoxButtons buttons, Base.MessageBoxIcon icon)
         {
             return (Base.DialogResult) MessageBox.Show(message, title,
                 (System.Windows.Forms.MessageBoxButtons) buttons, (System.Windows.Forms.MessageBoxIcon) icon);
