@@ -155,6 +155,8 @@ namespace Habanero.Faces.Base
         // Panels, business-object editor forms and trees
 
         // Wizards
+        IWizardControl CreateWizardControl(IWizardController wizardController);
+        IWizardForm CreateWizardForm(IWizardController wizardController);
 
         // Text editors
     }

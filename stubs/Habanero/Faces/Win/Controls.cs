@@ -280,6 +280,15 @@ namespace Habanero.Faces.Win
         // Panels, business-object editor forms and trees
 
         // Wizards
+        public IWizardControl CreateWizardControl(IWizardController wizardController)
+        {
+            return new WizardControlWin(wizardController, this);
+        }
+
+        public IWizardForm CreateWizardForm(IWizardController wizardController)
+        {
+            return new WizardFormWin(wizardController, this);
+        }
 
         // Text editors
     }
