@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using FireStarterModeller.BO;
 using FireStarterModeller.Logic.Wizards;
 using Habanero.Faces.Base;
@@ -16,6 +17,7 @@ namespace FireStarterModeller.UI.Wizards
         private DeleteDMClassWizardStep2 Step2 { get; set; }
         private DeleteDMClassWizardStep3 Step3 { get; set; }
         public DMClass ClassDM { get; private set; }
+        private DMClassDeleter ClassDeleter { get; set; }
 
         private readonly Stack<IWizardStep> _visitedSteps = new Stack<IWizardStep>();
 
@@ -27,7 +29,7 @@ namespace FireStarterModeller.UI.Wizards
         {
             if (dmClass == null) throw new ArgumentNullException("dmClass");
             ClassDM = dmClass;
-            Step1 = new DeleteDMClassWizardStep1(new DMClassDeleter(dmClass));
+            Step1 = new DeleteDMClassWizardStep1(ClassDeleter = new DMClassDeleter(dmClass));
             AddStep(Step1);
             if (this.ClassDM.HasRelationshipsWithRelatedFK)
             {
@@ -36,6 +38,23 @@ namespace FireStarterModeller.UI.Wizards
                 AddStep(Step2);
                 AddStep(Step3);
             }
+        }
+
+        public override IWizardStep GetFirstStep()
+        {
+            _visitedSteps.Push(base.GetFirstStep());
+            return _visitedSteps.Peek();
+        }
+
+        public override IWizardStep GetNextStep()
+        {
+            _visitedSteps.Push(base.GetNextStep());
+            return _visitedSteps.Peek();
+        }
+
+        public override void Finish()
+        {
+            ClassDeleter.DeleteAll();
         }
 
         /// <summary>
@@ -65,6 +84,10 @@ namespace FireStarterModeller.UI.Wizards
             if (classDeleter == null) throw new ArgumentNullException("classDeleter");
 
             var dmClass = classDeleter.ClassDM;
+            var goes = dmClass.RelationshipsDM.Select(rel => string.Format("- the relationship '{0}' to '{1}' and its reverse relationship '{2}' on '{1}'", rel.RelationshipName, rel.RelatedClassName, rel.ReverseRelationshipName))
+                .Concat(classDeleter.AllRelationshipWithRelatedFKs.SelectMany(rel => rel.RelationshipProperties).Select(relProp => string.Format("- the foreign-key property '{0}.{1}'", relProp.RelatedProperty.Class, relProp.RelatedProperty.PropertyName)))
+                .Concat(dmClass.SubClassRelationships.Select(inheritance => string.Format("- the inheritance of its sub class '{0}'", inheritance.SubClass)));
+            SetMessage(string.Format("Deleting the class '{0}' also deletes its properties, unique constraints, lookup lists and views.{1}", dmClass, string.Concat(goes.Select(line => Environment.NewLine + line))));
         }
     }
 
