@@ -54,7 +54,9 @@ namespace FireStarterModeller.UI.Wizards
 
         public override void Finish()
         {
+            IDMSolution solution = ClassDM.Solution;
             ClassDeleter.DeleteAll();
+            solution.Save(); // the related classes' reverse relationships and foreign-key properties
         }
 
         /// <summary>
