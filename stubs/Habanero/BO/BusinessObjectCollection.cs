@@ -92,6 +92,9 @@ namespace Habanero.BO
 
         public void RemoveAt(int index) { Remove(_list[index]); }
 
+        /// <summary>Marks an object of the collection for delete: it leaves the collection, to be deleted when the collection is saved.</summary>
+        public void MarkForDelete(T bo) { bo.MarkForDelete(); }
+
         /// <summary>Empties the collection without touching the objects.</summary>
         public void Clear()
         {

@@ -7,12 +7,10 @@ using Firestarter.DB.Schema.Logic;
 using Habanero.BO;
 using Habanero.BO.ClassDefinition;
 using Habanero.BO.Loaders;
-using Habanero.BO.SaveStrategies;
 using Habanero.Faces.Base;
 using Habanero.Faces.Win;
 using Habanero.Base;
 using Habanero.Base.Exceptions;
-using Firestarter.DM_DB.Logic;
 using FireStarterModeller.BO;
 using Microsoft.Practices.Unity;
 

@@ -151,6 +151,10 @@ namespace Habanero.Faces.Base
         DialogResult ShowMessageBox(string message, string title, MessageBoxButtons buttons, MessageBoxIcon icon);
 
         // Grids and selectors
+        IEditableGridControl CreateEditableGridControl();
+        IReadOnlyGridControl CreateReadOnlyGridControl();
+        IBOComboBoxSelector CreateComboBoxSelector();
+        IMultiSelector<T> CreateMultiSelector<T>();
 
         // Panels, business-object editor forms and trees
 

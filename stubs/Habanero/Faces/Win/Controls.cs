@@ -276,6 +276,13 @@ namespace Habanero.Faces.Win
         }
 
         // Grids and selectors
+        public IEditableGridControl CreateEditableGridControl() { return new EditableGridControlWin(this); }
+
+        public IReadOnlyGridControl CreateReadOnlyGridControl() { return new ReadOnlyGridControlWin(this); }
+
+        public IBOComboBoxSelector CreateComboBoxSelector() { return new ComboBoxSelectorWin(); }
+
+        public IMultiSelector<T> CreateMultiSelector<T>() { return new MultiSelectorWin<T>(this); }
 
         // Panels, business-object editor forms and trees
 

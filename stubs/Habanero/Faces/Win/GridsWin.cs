@@ -1,0 +1,536 @@
+// Stand-in for Habanero (Chillisoft), written from what FireStarter Modeller calls; not Habanero's own code.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Habanero.Base;
+using Habanero.Base.Exceptions;
+using Habanero.BO.ClassDefinition;
+using Habanero.Faces.Base;
+
+namespace Habanero.Faces.Win
+{
+    /// <summary>A Windows Forms grid column.</summary>
+    public class DataGridViewColumnWin : IDataGridViewColumn
+    {
+        public DataGridViewColumnWin(DataGridViewColumn column) { DataGridViewColumn = column; }
+        public DataGridViewColumn DataGridViewColumn { get; private set; }
+        public string Name { get { return DataGridViewColumn.Name; } }
+        public string HeaderText { get { return DataGridViewColumn.HeaderText; } set { DataGridViewColumn.HeaderText = value; } }
+    }
+
+    /// <summary>A Windows Forms grid column of combo boxes.</summary>
+    public class DataGridViewComboBoxColumnWin : DataGridViewColumnWin, IDataGridViewComboBoxColumn
+    {
+        public DataGridViewComboBoxColumnWin(DataGridViewComboBoxColumn column) : base(column) { }
+        private DataGridViewComboBoxColumn Column { get { return (DataGridViewComboBoxColumn) DataGridViewColumn; } }
+        public object DataSource { get { return Column.DataSource; } set { Column.DataSource = value; } }
+        public string DisplayMember { get { return Column.DisplayMember; } set { Column.DisplayMember = value; } }
+        public string ValueMember { get { return Column.ValueMember; } set { Column.ValueMember = value; } }
+    }
+
+    /// <summary>The columns of a Windows Forms grid, by name.</summary>
+    public class DataGridViewColumnCollectionWin : IDataGridViewColumnCollection
+    {
+        private readonly DataGridViewColumnCollection _columns;
+        public DataGridViewColumnCollectionWin(DataGridViewColumnCollection columns) { _columns = columns; }
+        public int Count { get { return _columns.Count; } }
+        public bool Contains(string columnName) { return this[columnName] != null; }
+
+        public IDataGridViewColumn this[string columnName]
+        {
+            get
+            {
+                var column = _columns.Cast<DataGridViewColumn>().FirstOrDefault(col => col.Name == columnName);
+                if (column == null) return null;
+                var comboBoxColumn = column as DataGridViewComboBoxColumn;
+                return comboBoxColumn != null ? new DataGridViewComboBoxColumnWin(comboBoxColumn) : new DataGridViewColumnWin(column);
+            }
+        }
+    }
+
+    /// <summary>
+    /// A grid showing a business-object collection, one row per object, with the columns of the "default" ui grid of
+    /// the collection's class. Follows the collection (objects added and removed) and the objects' property changes.
+    /// Cell edits are written to the objects; a row typed into the new row creates an object in the collection and
+    /// a deleted row marks its object for delete. A value that the object refuses is put back and the error shown.
+    /// </summary>
+    public class GridBaseWin : DataGridView, IGridBase
+    {
+        private IBusinessObjectCollection _collection;
+        private IClassDef _columnsClassDef;
+        private bool _loading;
+        private bool _changingCollection;
+        private IBusinessObject _lastSelected;
+        private string _filterText = "";
+
+        public event EventHandler<BOEventArgs> BusinessObjectSelected;
+
+        public GridBaseWin()
+        {
+            AutoGenerateColumns = false;
+            SelectionMode = DataGridViewSelectionMode.FullRowSelect;
+            MultiSelect = false;
+            AutoSelectFirstItem = true;
+            SelectionChanged += (sender, e) => { if (!_loading) FireBusinessObjectSelected(); };
+            CellValueChanged += OnCellValueChanged;
+            CurrentCellDirtyStateChanged += (sender, e) => { if (CurrentCell is DataGridViewCheckBoxCell && IsCurrentCellDirty) CommitEdit(DataGridViewDataErrorContexts.Commit); };
+            UserDeletingRow += OnUserDeletingRow;
+            DataError += (sender, e) => e.ThrowException = false;
+        }
+
+        IControlCollection IControlHabanero.Controls { get { return new ControlCollectionWin(Controls); } }
+        Base.DockStyle IControlHabanero.Dock { get { return DockStyleWin.GetDockStyle(Dock); } set { Dock = DockStyleWin.GetDockStyle(value); } }
+        IControlHabanero IControlHabanero.Parent { get { return Parent as IControlHabanero; } }
+        IDataGridViewColumnCollection IDataGridView.Columns { get { return new DataGridViewColumnCollectionWin(Columns); } }
+
+        public bool AutoSelectFirstItem { get; set; }
+        public bool ControlEnabled { get { return Enabled; } set { Enabled = value; } }
+        public int NoOfItems { get { return BusinessObjectRows.Count(); } }
+
+        private IEnumerable<DataGridViewRow> BusinessObjectRows
+        {
+            get { return Rows.Cast<DataGridViewRow>().Where(row => row.Tag is IBusinessObject); }
+        }
+
+        public IBusinessObject GetBusinessObjectAtRow(int row)
+        {
+            return row >= 0 && row < Rows.Count ? Rows[row].Tag as IBusinessObject : null;
+        }
+
+        public void Clear() { BusinessObjectCollection = null; }
+
+        /// <summary>The collection shown; setting it builds the columns from its class's "default" ui grid.</summary>
+        public IBusinessObjectCollection BusinessObjectCollection
+        {
+            get { return _collection; }
+            set
+            {
+                SubscribeToCollection(false);
+                _collection = value;
+                if (value != null && !ReferenceEquals(value.ClassDef, _columnsClassDef)) CreateColumns(value.ClassDef);
+                SubscribeToCollection(true);
+                LoadRows();
+            }
+        }
+
+        public IBusinessObject SelectedBusinessObject
+        {
+            get
+            {
+                var row = SelectedRows.Cast<DataGridViewRow>().FirstOrDefault() ?? CurrentRow;
+                return row == null ? null : row.Tag as IBusinessObject;
+            }
+            set
+            {
+                _loading = true;
+                try
+                {
+                    var row = value == null ? null : RowOf(value);
+                    ClearSelection();
+                    var column = Columns.Cast<DataGridViewColumn>().FirstOrDefault(col => col.Visible);
+                    if (row == null || !row.Visible) CurrentCell = null;
+                    else
+                    {
+                        if (column != null) CurrentCell = row.Cells[column.Index];
+                        row.Selected = true;
+                    }
+                }
+                finally
+                {
+                    _loading = false;
+                }
+                FireBusinessObjectSelected();
+            }
+        }
+
+        private void FireBusinessObjectSelected()
+        {
+            var selected = SelectedBusinessObject;
+            if (ReferenceEquals(selected, _lastSelected)) return;
+            _lastSelected = selected;
+            if (BusinessObjectSelected != null) BusinessObjectSelected(this, new BOEventArgs(selected));
+        }
+
+        private DataGridViewRow RowOf(IBusinessObject bo)
+        {
+            return Rows.Cast<DataGridViewRow>().FirstOrDefault(row => ReferenceEquals(row.Tag, bo));
+        }
+
+        private void CreateColumns(IClassDef classDef)
+        {
+            Columns.Clear();
+            _columnsClassDef = classDef;
+            var uiDef = ((ClassDef) classDef).GetUIDef("default");
+            if (uiDef == null || uiDef.UIGrid == null)
+            {
+                throw new HabaneroDeveloperException("The class '" + classDef.ClassName + "' has no default ui grid definition to show it in a grid.");
+            }
+            foreach (var gridColumn in uiDef.UIGrid)
+            {
+                var propDef = ((ClassDef) classDef).PropDefColIncludingInheritance.FirstOrDefault(def => def.PropertyName == gridColumn.PropertyName);
+                DataGridViewColumn column;
+                if (gridColumn.GridControlTypeName == "DataGridViewComboBoxColumn") column = new DataGridViewComboBoxColumn();
+                else if (propDef != null && propDef.PropertyType == typeof (bool)) column = new DataGridViewCheckBoxColumn();
+                else column = new DataGridViewTextBoxColumn {ValueType = typeof (string)};
+                column.Name = gridColumn.PropertyName;
+                column.HeaderText = gridColumn.Heading ?? (propDef != null ? propDef.DisplayName : gridColumn.PropertyName);
+                column.Width = gridColumn.Width;
+                column.ReadOnly = !gridColumn.Editable;
+                Columns.Add(column);
+            }
+        }
+
+        private void LoadRows()
+        {
+            var selected = SelectedBusinessObject;
+            _loading = true;
+            try
+            {
+                foreach (var row in BusinessObjectRows) ((IBusinessObject) row.Tag).PropertyUpdated -= OnBusinessObjectPropertyUpdated;
+                Rows.Clear();
+                if (_collection != null)
+                {
+                    foreach (IBusinessObject bo in _collection) AddRow(bo);
+                }
+            }
+            finally
+            {
+                _loading = false;
+            }
+            ApplyFilter(_filterText);
+            if (selected != null && RowOf(selected) != null) SelectedBusinessObject = selected;
+            else if (AutoSelectFirstItem && NoOfItems > 0) SelectedBusinessObject = (IBusinessObject) BusinessObjectRows.First().Tag;
+            else SelectedBusinessObject = null;
+        }
+
+        private void AddRow(IBusinessObject bo)
+        {
+            var row = Rows[Rows.Add()];
+            row.Tag = bo;
+            FillRow(row);
+            bo.PropertyUpdated += OnBusinessObjectPropertyUpdated;
+        }
+
+        private void FillRow(DataGridViewRow row)
+        {
+            var wasLoading = _loading;
+            _loading = true;
+            try
+            {
+                var bo = (IBusinessObject) row.Tag;
+                foreach (DataGridViewColumn column in Columns)
+                {
+                    var value = GetValue(bo, column.Name);
+                    if (column is DataGridViewTextBoxColumn && value != null) value = Convert.ToString(value);
+                    else if (column is DataGridViewCheckBoxColumn) value = value ?? false;
+                    row.Cells[column.Index].Value = value;
+                }
+            }
+            finally
+            {
+                _loading = wasLoading;
+            }
+        }
+
+        /// <summary>The value of a property of an object, of a related object's property ("Relationship.Property"),
+        /// or of a .NET property of the object.</summary>
+        private static object GetValue(IBusinessObject bo, string propertyName)
+        {
+            var dot = propertyName.IndexOf('.');
+            if (dot > 0)
+            {
+                var related = bo.Relationships.GetRelatedObject(propertyName.Substring(0, dot));
+                return related == null ? null : GetValue(related, propertyName.Substring(dot + 1));
+            }
+            if (bo.Props.Contains(propertyName)) return bo.GetPropertyValue(propertyName);
+            var property = bo.GetType().GetProperty(propertyName);
+            return property == null ? null : property.GetValue(bo, null);
+        }
+
+        private static void SetValue(IBusinessObject bo, string propertyName, object value)
+        {
+            var dot = propertyName.IndexOf('.');
+            if (dot > 0)
+            {
+                var related = bo.Relationships.GetRelatedObject(propertyName.Substring(0, dot));
+                if (related != null) SetValue(related, propertyName.Substring(dot + 1), value);
+                return;
+            }
+            bo.SetPropertyValue(propertyName, value is DBNull ? null : value);
+        }
+
+        private void OnCellValueChanged(object sender, DataGridViewCellEventArgs e)
+        {
+            if (_loading || e.RowIndex < 0 || e.ColumnIndex < 0) return;
+            var row = Rows[e.RowIndex];
+            if (row.IsNewRow) return;
+            var bo = row.Tag as IBusinessObject;
+            var propertyName = Columns[e.ColumnIndex].Name;
+            object oldValue = null;
+            try
+            {
+                if (bo == null)
+                {
+                    _changingCollection = true;
+                    try
+                    {
+                        bo = _collection.CreateBusinessObject();
+                    }
+                    finally
+                    {
+                        _changingCollection = false;
+                    }
+                    row.Tag = bo;
+                    bo.PropertyUpdated += OnBusinessObjectPropertyUpdated;
+                }
+                oldValue = GetValue(bo, propertyName);
+                SetValue(bo, propertyName, row.Cells[e.ColumnIndex].Value);
+            }
+            catch (Exception ex)
+            {
+                GlobalRegistry.UIExceptionNotifier.Notify(ex, "", "Error ");
+                if (bo != null)
+                {
+                    if (!Equals(GetValue(bo, propertyName), oldValue)) SetValue(bo, propertyName, oldValue);
+                    FillRow(row);
+                }
+            }
+            if (ReferenceEquals(row.Tag, bo) && row.Selected) FireBusinessObjectSelected();
+        }
+
+        private void OnUserDeletingRow(object sender, DataGridViewRowCancelEventArgs e)
+        {
+            var bo = e.Row.Tag as IBusinessObject;
+            if (bo == null) return;
+            _changingCollection = true;
+            try
+            {
+                bo.MarkForDelete();
+                bo.PropertyUpdated -= OnBusinessObjectPropertyUpdated;
+            }
+            catch (Exception ex)
+            {
+                e.Cancel = true;
+                GlobalRegistry.UIExceptionNotifier.Notify(ex, "", "Error ");
+            }
+            finally
+            {
+                _changingCollection = false;
+            }
+        }
+
+        private void OnBusinessObjectPropertyUpdated(object sender, BOPropUpdatedEventArgs e)
+        {
+            var row = RowOf(e.BusinessObject);
+            if (row != null && !IsCurrentCellInEditMode) FillRow(row);
+        }
+
+        private void SubscribeToCollection(bool subscribe)
+        {
+            if (_collection == null) return;
+            foreach (var names in new[] {new[] {"BusinessObjectAdded", "OnCollectionAdded"}, new[] {"BusinessObjectRemoved", "OnCollectionRemoved"}})
+            {
+                var eventInfo = _collection.GetType().GetEvent(names[0]);
+                if (eventInfo == null) continue;
+                var method = typeof (GridBaseWin).GetMethod(names[1], BindingFlags.Instance | BindingFlags.NonPublic);
+                var handler = Delegate.CreateDelegate(eventInfo.EventHandlerType, this, method);
+                if (subscribe) eventInfo.AddEventHandler(_collection, handler);
+                else eventInfo.RemoveEventHandler(_collection, handler);
+            }
+        }
+
+        private void OnCollectionAdded(object sender, BOEventArgs e)
+        {
+            if (_changingCollection || RowOf(e.BusinessObject) != null) return;
+            _loading = true;
+            try
+            {
+                AddRow(e.BusinessObject);
+            }
+            finally
+            {
+                _loading = false;
+            }
+        }
+
+        private void OnCollectionRemoved(object sender, BOEventArgs e)
+        {
+            var row = RowOf(e.BusinessObject);
+            if (_changingCollection || row == null) return;
+            e.BusinessObject.PropertyUpdated -= OnBusinessObjectPropertyUpdated;
+            _loading = true;
+            try
+            {
+                Rows.Remove(row);
+            }
+            finally
+            {
+                _loading = false;
+            }
+            FireBusinessObjectSelected();
+        }
+
+        /// <summary>Shows only the rows with a cell whose text contains the given text.</summary>
+        public void ApplyFilter(string filterText)
+        {
+            _filterText = filterText ?? "";
+            foreach (var row in BusinessObjectRows)
+            {
+                row.Visible = _filterText.Length == 0 || row.Cells.Cast<DataGridViewCell>().Any(cell =>
+                    Convert.ToString(cell.FormattedValue).IndexOf(_filterText, StringComparison.OrdinalIgnoreCase) >= 0);
+            }
+        }
+    }
+
+    /// <summary>A grid whose cells the user edits, adding and deleting rows.</summary>
+    public class EditableGridWin : GridBaseWin
+    {
+        public EditableGridWin()
+        {
+            ComboBoxClickOnce = true;
+            CellClick += (sender, e) =>
+            {
+                if (!ComboBoxClickOnce || e.RowIndex < 0 || e.ColumnIndex < 0 || !(Columns[e.ColumnIndex] is DataGridViewComboBoxColumn)) return;
+                BeginEdit(false);
+                var comboBox = EditingControl as ComboBox;
+                if (comboBox != null) comboBox.DroppedDown = true;
+            };
+        }
+
+        /// <summary>Whether one click on a combo-box cell opens its list.</summary>
+        public bool ComboBoxClickOnce { get; set; }
+    }
+
+    /// <summary>A grid that shows the objects without editing them.</summary>
+    public class ReadOnlyGridWin : GridBaseWin
+    {
+        public ReadOnlyGridWin()
+        {
+            ReadOnly = true;
+            AllowUserToAddRows = false;
+            AllowUserToDeleteRows = false;
+        }
+    }
+
+    /// <summary>A grid with a filter above and a row of buttons below.</summary>
+    public abstract class GridControlWin : UserControlWin, IGridControl
+    {
+        private readonly GridBaseWin _grid;
+
+        protected GridControlWin(IControlFactory controlFactory, GridBaseWin grid)
+        {
+            _grid = grid;
+            Buttons = controlFactory.CreateButtonGroupControl();
+            var filterPanel = new PanelWin {Height = 28};
+            var filterLabel = new LabelWin {Text = "Filter:", AutoSize = true, Left = 3, Top = 7};
+            var filterTextBox = new TextBoxWin {Left = 50, Top = 4, Width = 150};
+            filterTextBox.TextChanged += (sender, e) => _grid.ApplyFilter(filterTextBox.Text);
+            filterPanel.Controls.Add(filterLabel);
+            filterPanel.Controls.Add(filterTextBox);
+            FilterControl = filterPanel;
+            var layoutManager = controlFactory.CreateBorderLayoutManager(this);
+            layoutManager.AddControl(FilterControl, BorderLayoutManager.Position.North);
+            layoutManager.AddControl(_grid, BorderLayoutManager.Position.Centre);
+            layoutManager.AddControl(Buttons, BorderLayoutManager.Position.South);
+        }
+
+        public IGridBase Grid { get { return _grid; } }
+        public IButtonGroupControl Buttons { get; private set; }
+        public IControlHabanero FilterControl { get; private set; }
+        public abstract bool AllowUsersToAddBO { get; set; }
+        public abstract bool AllowUsersToDeleteBO { get; set; }
+        public abstract bool AllowUsersToEditBO { get; set; }
+
+        public event EventHandler<BOEventArgs> BusinessObjectSelected
+        {
+            add { _grid.BusinessObjectSelected += value; }
+            remove { _grid.BusinessObjectSelected -= value; }
+        }
+
+        public IBusinessObjectCollection BusinessObjectCollection
+        {
+            get { return _grid.BusinessObjectCollection; }
+            set { _grid.BusinessObjectCollection = value; }
+        }
+
+        public IBusinessObject SelectedBusinessObject
+        {
+            get { return _grid.SelectedBusinessObject; }
+            set { _grid.SelectedBusinessObject = value; }
+        }
+
+        public void Clear() { _grid.Clear(); }
+        public int NoOfItems { get { return _grid.NoOfItems; } }
+        public IBusinessObject GetBusinessObjectAtRow(int row) { return _grid.GetBusinessObjectAtRow(row); }
+        public bool AutoSelectFirstItem { get { return _grid.AutoSelectFirstItem; } set { _grid.AutoSelectFirstItem = value; } }
+        public bool ControlEnabled { get { return Enabled; } set { Enabled = value; } }
+
+        protected static void Try(Action action)
+        {
+            try
+            {
+                action();
+            }
+            catch (Exception ex)
+            {
+                GlobalRegistry.UIExceptionNotifier.Notify(ex, "", "Error ");
+            }
+        }
+    }
+
+    /// <summary>An editable grid whose Save button saves the collection and Cancel button cancels its edits.</summary>
+    public class EditableGridControlWin : GridControlWin, IEditableGridControl
+    {
+        public EditableGridControlWin(IControlFactory controlFactory) : base(controlFactory, new EditableGridWin())
+        {
+            Buttons.AddButton("Cancel", (sender, e) => Try(() =>
+            {
+                BusinessObjectCollection.CancelEdits();
+                BusinessObjectCollection = BusinessObjectCollection;
+            }));
+            Buttons.AddButton("Save", (sender, e) => Try(() => BusinessObjectCollection.SaveAll()));
+        }
+
+        private EditableGridWin EditableGrid { get { return (EditableGridWin) Grid; } }
+
+        public override bool AllowUsersToAddBO { get { return EditableGrid.AllowUserToAddRows; } set { EditableGrid.AllowUserToAddRows = value; } }
+        public override bool AllowUsersToDeleteBO { get { return EditableGrid.AllowUserToDeleteRows; } set { EditableGrid.AllowUserToDeleteRows = value; } }
+        public override bool AllowUsersToEditBO { get { return !EditableGrid.ReadOnly; } set { EditableGrid.ReadOnly = !value; } }
+    }
+
+    /// <summary>A read-only grid whose Add button creates an object in the collection and selects it, and whose
+    /// Delete button deletes the selected object.</summary>
+    public class ReadOnlyGridControlWin : GridControlWin, IReadOnlyGridControl
+    {
+        public ReadOnlyGridControlWin(IControlFactory controlFactory) : base(controlFactory, new ReadOnlyGridWin())
+        {
+            Buttons.AddButton("Delete", (sender, e) => Try(() =>
+            {
+                var bo = SelectedBusinessObject;
+                if (bo == null) return;
+                bo.MarkForDelete();
+                bo.Save();
+            }));
+            Buttons.AddButton("Add", (sender, e) => Try(() => SelectedBusinessObject = BusinessObjectCollection.CreateBusinessObject()));
+        }
+
+        private bool _allowUsersToAddBO = true;
+        private bool _allowUsersToDeleteBO = true;
+
+        public override bool AllowUsersToAddBO
+        {
+            get { return _allowUsersToAddBO; }
+            set { Buttons["Add"].Visible = _allowUsersToAddBO = value; }
+        }
+
+        public override bool AllowUsersToDeleteBO
+        {
+            get { return _allowUsersToDeleteBO; }
+            set { Buttons["Delete"].Visible = _allowUsersToDeleteBO = value; }
+        }
+
+        public override bool AllowUsersToEditBO { get; set; }
+    }
+}
