@@ -118,7 +118,7 @@ namespace FireStarterModeller.Tests
             relationship.RelatedClass = customer;
             var control = new DMRelatedPropertiesControl(_factory) {Relationship = relationship};
             var grid = GridOf(control.SelectorAndBOEditorControl);
-            Assert.AreEqual(2, ((DataTable) ((DataGridViewComboBoxColumn) grid.Columns["PropertyID"]).DataSource).Rows.Count);
+            Assert.AreEqual(2, ((DataGridViewComboBoxColumn) grid.Columns["PropertyID"]).Items.Count);
 
             var row = grid.Rows[grid.Rows.Add()];
             row.Cells["PropertyID"].Value = order.Properties[1].PropertyID;

@@ -1,6 +1,7 @@
 // Stand-in for Habanero (Chillisoft), written from what FireStarter Modeller calls; not Habanero's own code.
 using System;
 using System.Collections.Generic;
+using System.Data;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -20,14 +21,55 @@ namespace Habanero.Faces.Win
         public string HeaderText { get { return DataGridViewColumn.HeaderText; } set { DataGridViewColumn.HeaderText = value; } }
     }
 
-    /// <summary>A Windows Forms grid column of combo boxes.</summary>
+    /// <summary>
+    /// A Windows Forms grid column of combo boxes listing the rows of a data table: each row gives an item that shows
+    /// its DisplayMember and stands for its ValueMember (Mono's column does not read a data source itself).
+    /// </summary>
     public class DataGridViewComboBoxColumnWin : DataGridViewColumnWin, IDataGridViewComboBoxColumn
     {
+        private class ItemsSource
+        {
+            public object DataSource;
+            public string DisplayMember;
+            public string ValueMember;
+        }
+
         public DataGridViewComboBoxColumnWin(DataGridViewComboBoxColumn column) : base(column) { }
         private DataGridViewComboBoxColumn Column { get { return (DataGridViewComboBoxColumn) DataGridViewColumn; } }
-        public object DataSource { get { return Column.DataSource; } set { Column.DataSource = value; } }
-        public string DisplayMember { get { return Column.DisplayMember; } set { Column.DisplayMember = value; } }
-        public string ValueMember { get { return Column.ValueMember; } set { Column.ValueMember = value; } }
+        private ItemsSource Source { get { return (ItemsSource) (Column.Tag ?? (Column.Tag = new ItemsSource())); } }
+        public object DataSource { get { return Source.DataSource; } set { Source.DataSource = value; LoadItems(); } }
+        public string DisplayMember { get { return Source.DisplayMember; } set { Source.DisplayMember = value; LoadItems(); } }
+        public string ValueMember { get { return Source.ValueMember; } set { Source.ValueMember = value; LoadItems(); } }
+
+        private void LoadItems()
+        {
+            Column.Items.Clear();
+            var table = Source.DataSource as DataTable;
+            if (table != null && table.Columns.Contains(Source.DisplayMember ?? "") && table.Columns.Contains(Source.ValueMember ?? ""))
+            {
+                foreach (DataRow row in table.Rows)
+                {
+                    var value = row[Source.ValueMember];
+                    Column.Items.Add(new ComboBoxColumnItem(value is DBNull ? null : value, Convert.ToString(row[Source.DisplayMember])));
+                }
+            }
+            var grid = Column.DataGridView as GridBaseWin;
+            if (grid != null) grid.RefreshRows();
+        }
+    }
+
+    /// <summary>An item of a grid's combo-box column: a value, shown by its display text.</summary>
+    public class ComboBoxColumnItem
+    {
+        public ComboBoxColumnItem(object value, string display)
+        {
+            Value = value;
+            Display = display;
+        }
+
+        public object Value { get; private set; }
+        public string Display { get; private set; }
+        public override string ToString() { return Display; }
     }
 
     /// <summary>The columns of a Windows Forms grid, by name.</summary>
@@ -74,7 +116,9 @@ namespace Habanero.Faces.Win
             MultiSelect = false;
             AutoSelectFirstItem = true;
             SelectionChanged += (sender, e) => { if (!_loading) FireBusinessObjectSelected(); };
-            CellValueChanged += OnCellValueChanged;
+            CellValueChanged += (sender, e) => { if (e.RowIndex >= 0 && e.ColumnIndex >= 0) WriteCell(Rows[e.RowIndex], Columns[e.ColumnIndex]); };
+            CellEndEdit += (sender, e) => PushRows();
+            CurrentCellChanged += (sender, e) => PushRows();
             CurrentCellDirtyStateChanged += (sender, e) => { if (CurrentCell is DataGridViewCheckBoxCell && IsCurrentCellDirty) CommitEdit(DataGridViewDataErrorContexts.Commit); };
             UserDeletingRow += OnUserDeletingRow;
             DataError += (sender, e) => e.ThrowException = false;
@@ -153,6 +197,27 @@ namespace Habanero.Faces.Win
             if (BusinessObjectSelected != null) BusinessObjectSelected(this, new BOEventArgs(selected));
         }
 
+        /// <summary>Keeps the selected object when the grid's window is created or it is bound (which move the current cell to the first row).</summary>
+        protected override void OnHandleCreated(EventArgs e) { KeepSelection(() => base.OnHandleCreated(e)); }
+
+        protected override void OnBindingContextChanged(EventArgs e) { KeepSelection(() => base.OnBindingContextChanged(e)); }
+
+        private void KeepSelection(Action action)
+        {
+            var selected = _lastSelected;
+            var wasLoading = _loading;
+            _loading = true;
+            try
+            {
+                action();
+            }
+            finally
+            {
+                _loading = wasLoading;
+            }
+            if (!wasLoading) SelectedBusinessObject = selected;
+        }
+
         private DataGridViewRow RowOf(IBusinessObject bo)
         {
             return Rows.Cast<DataGridViewRow>().FirstOrDefault(row => ReferenceEquals(row.Tag, bo));
@@ -213,6 +278,11 @@ namespace Habanero.Faces.Win
             bo.PropertyUpdated += OnBusinessObjectPropertyUpdated;
         }
 
+        internal void RefreshRows()
+        {
+            foreach (var row in BusinessObjectRows) FillRow(row);
+        }
+
         private void FillRow(DataGridViewRow row)
         {
             var wasLoading = _loading;
@@ -223,7 +293,9 @@ namespace Habanero.Faces.Win
                 foreach (DataGridViewColumn column in Columns)
                 {
                     var value = GetValue(bo, column.Name);
-                    if (column is DataGridViewTextBoxColumn && value != null) value = Convert.ToString(value);
+                    var comboBoxColumn = column as DataGridViewComboBoxColumn;
+                    if (comboBoxColumn != null) value = comboBoxColumn.Items.OfType<ComboBoxColumnItem>().FirstOrDefault(item => Equals(item.Value, value));
+                    else if (column is DataGridViewTextBoxColumn && value != null) value = Convert.ToString(value);
                     else if (column is DataGridViewCheckBoxColumn) value = value ?? false;
                     row.Cells[column.Index].Value = value;
                 }
@@ -261,13 +333,21 @@ namespace Habanero.Faces.Win
             bo.SetPropertyValue(propertyName, value is DBNull ? null : value);
         }
 
-        private void OnCellValueChanged(object sender, DataGridViewCellEventArgs e)
+        /// <summary>Writes what the user typed in the grid's rows to their objects (creating objects for rows typed into the new row).</summary>
+        internal void PushRows()
         {
-            if (_loading || e.RowIndex < 0 || e.ColumnIndex < 0) return;
-            var row = Rows[e.RowIndex];
-            if (row.IsNewRow) return;
+            foreach (var row in Rows.Cast<DataGridViewRow>().Where(row => !row.IsNewRow).ToList())
+            {
+                foreach (var column in Columns.Cast<DataGridViewColumn>().Where(col => !col.ReadOnly)) WriteCell(row, column);
+            }
+        }
+
+        private void WriteCell(DataGridViewRow row, DataGridViewColumn column)
+        {
+            if (_loading || _collection == null || row.IsNewRow || row.Index < 0) return;
+            var value = CellValueToPropertyValue(column, row.Cells[column.Index].Value);
             var bo = row.Tag as IBusinessObject;
-            var propertyName = Columns[e.ColumnIndex].Name;
+            if (bo == null && (value == null || "".Equals(value) || false.Equals(value))) return;
             object oldValue = null;
             try
             {
@@ -285,19 +365,30 @@ namespace Habanero.Faces.Win
                     row.Tag = bo;
                     bo.PropertyUpdated += OnBusinessObjectPropertyUpdated;
                 }
-                oldValue = GetValue(bo, propertyName);
-                SetValue(bo, propertyName, row.Cells[e.ColumnIndex].Value);
+                oldValue = GetValue(bo, column.Name);
+                if (Convert.ToString(oldValue ?? (value is bool ? (object) false : null)) == Convert.ToString(value)) return;
+                SetValue(bo, column.Name, value);
+                if (!IsCurrentCellInEditMode) FillRow(row);
             }
             catch (Exception ex)
             {
                 GlobalRegistry.UIExceptionNotifier.Notify(ex, "", "Error ");
                 if (bo != null)
                 {
-                    if (!Equals(GetValue(bo, propertyName), oldValue)) SetValue(bo, propertyName, oldValue);
+                    if (!Equals(GetValue(bo, column.Name), oldValue)) SetValue(bo, column.Name, oldValue);
                     FillRow(row);
                 }
             }
             if (ReferenceEquals(row.Tag, bo) && row.Selected) FireBusinessObjectSelected();
+        }
+
+        /// <summary>The value of a combo-box item (the cell holds the item, or its text once the user picks it).</summary>
+        private static object CellValueToPropertyValue(DataGridViewColumn column, object cellValue)
+        {
+            var comboBoxColumn = column as DataGridViewComboBoxColumn;
+            if (comboBoxColumn == null) return cellValue;
+            var item = cellValue as ComboBoxColumnItem ?? comboBoxColumn.Items.OfType<ComboBoxColumnItem>().FirstOrDefault(it => Equals(it.Display, cellValue));
+            return item != null ? item.Value : cellValue;
         }
 
         private void OnUserDeletingRow(object sender, DataGridViewRowCancelEventArgs e)
@@ -490,7 +581,12 @@ namespace Habanero.Faces.Win
                 BusinessObjectCollection.CancelEdits();
                 BusinessObjectCollection = BusinessObjectCollection;
             }));
-            Buttons.AddButton("Save", (sender, e) => Try(() => BusinessObjectCollection.SaveAll()));
+            Buttons.AddButton("Save", (sender, e) => Try(() =>
+            {
+                EditableGrid.EndEdit();
+                EditableGrid.PushRows();
+                BusinessObjectCollection.SaveAll();
+            }));
         }
 
         private EditableGridWin EditableGrid { get { return (EditableGridWin) Grid; } }

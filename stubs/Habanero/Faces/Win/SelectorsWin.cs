@@ -97,7 +97,7 @@ namespace Habanero.Faces.Win
         {
             Model = new MultiSelectorModel<T>();
             Model.Changed += (sender, e) => UpdateListBoxes();
-            var buttonPanel = new FlowLayoutPanel {FlowDirection = FlowDirection.TopDown, Width = 60};
+            var buttonPanel = new FlowLayoutPanel {FlowDirection = FlowDirection.TopDown, Dock = System.Windows.Forms.DockStyle.Fill};
             AddButton(controlFactory, buttonPanel, MultiSelectorButton.Select, ">", () => _available.SelectedItems.Cast<T>().ToList().ForEach(Model.Select));
             AddButton(controlFactory, buttonPanel, MultiSelectorButton.SelectAll, ">>", Model.SelectAll);
             AddButton(controlFactory, buttonPanel, MultiSelectorButton.Deselect, "<", () => _selected.SelectedItems.Cast<T>().ToList().ForEach(Model.Deselect));
