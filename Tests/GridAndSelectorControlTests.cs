@@ -132,6 +132,37 @@ namespace FireStarterModeller.Tests
         }
 
         [Test]
+        public void EditableGridControl_OnAClassesProperties_AddsAPropertyOfAPickedType_SavesAndCancels()
+        {
+            var order = CreateClass("Order");
+            DMPropertyType.FindOrCreate(Program.Solution, "System", "Decimal");
+            Program.Solution.Save();
+            var gridControl = _factory.CreateEditableGridControl();
+            gridControl.BusinessObjectCollection = order.Properties;
+            var typeColumn = (IDataGridViewComboBoxColumn) gridControl.Grid.Columns["PropertyTypeID"];
+            typeColumn.DataSource = new ReadOnlyDataSetProvider(Program.Solution.PropertyTypes)
+                .GetDataTable(Habanero.BO.ClassDefinition.ClassDef.Get<DMPropertyType>().GetUIDef("ComboLookup").UIGrid);
+            typeColumn.DisplayMember = "PropertyTypeName";
+            typeColumn.ValueMember = "PropertyTypeID";
+            var grid = GridOf(gridControl);
+
+            var row = grid.Rows[grid.Rows.Add()];
+            row.Cells["PropertyName"].Value = "Price";
+            row.Cells["PropertyTypeID"].Value = "Decimal";
+            gridControl.Buttons["Save"].PerformClick();
+            _notifier.RethrowRecordedException();
+            var price = order.Properties.Single();
+            Assert.AreEqual("System.Decimal", price.PropertyTypeString);
+            Assert.IsFalse(price.Status.IsNew);
+
+            grid.Rows[grid.Rows.Add()].Cells["PropertyName"].Value = "Temp";
+            Assert.AreEqual(2, order.Properties.Count);
+            gridControl.Buttons["Cancel"].PerformClick();
+            Assert.AreEqual(new[] {"Price"}, grid.Rows.Cast<DataGridViewRow>().Where(r => !r.IsNewRow).Select(r => r.Cells["PropertyName"].Value).ToArray());
+            Assert.AreSame(price, order.Properties.Single());
+        }
+
+        [Test]
         public void ClassGridSelector_ListsTheSolutionsClasses_SelectsOne_AndFollowsNewClasses()
         {
             CreateClass("Order");
