@@ -120,7 +120,7 @@ namespace Habanero.Faces.Win
             CellEndEdit += (sender, e) => PushRows();
             CurrentCellChanged += (sender, e) => PushRows();
             CurrentCellDirtyStateChanged += (sender, e) => { if (CurrentCell is DataGridViewCheckBoxCell && IsCurrentCellDirty) CommitEdit(DataGridViewDataErrorContexts.Commit); };
-            UserDeletingRow += OnUserDeletingRow;
+            RowsRemoved += (sender, e) => MarkRemovedRowsForDelete();
             DataError += (sender, e) => e.ThrowException = false;
         }
 
@@ -153,7 +153,18 @@ namespace Habanero.Faces.Win
             {
                 SubscribeToCollection(false);
                 _collection = value;
-                if (value != null && !ReferenceEquals(value.ClassDef, _columnsClassDef)) CreateColumns(value.ClassDef);
+                if (value != null && !ReferenceEquals(value.ClassDef, _columnsClassDef))
+                {
+                    _loading = true;
+                    try
+                    {
+                        CreateColumns(value.ClassDef);
+                    }
+                    finally
+                    {
+                        _loading = false;
+                    }
+                }
                 SubscribeToCollection(true);
                 LoadRows();
             }
@@ -391,24 +402,29 @@ namespace Habanero.Faces.Win
             return item != null ? item.Value : cellValue;
         }
 
-        private void OnUserDeletingRow(object sender, DataGridViewRowCancelEventArgs e)
+        /// <summary>Marks for delete the objects whose rows the user deleted (an object that may not be deleted gets its row back).</summary>
+        private void MarkRemovedRowsForDelete()
         {
-            var bo = e.Row.Tag as IBusinessObject;
-            if (bo == null) return;
-            _changingCollection = true;
-            try
+            if (_loading || _collection == null || !AllowUserToDeleteRows) return;
+            foreach (var bo in _collection.Cast<IBusinessObject>().Where(bo => RowOf(bo) == null).ToList())
             {
-                bo.MarkForDelete();
                 bo.PropertyUpdated -= OnBusinessObjectPropertyUpdated;
-            }
-            catch (Exception ex)
-            {
-                e.Cancel = true;
-                GlobalRegistry.UIExceptionNotifier.Notify(ex, "", "Error ");
-            }
-            finally
-            {
-                _changingCollection = false;
+                _changingCollection = true;
+                try
+                {
+                    bo.MarkForDelete();
+                }
+                catch (Exception ex)
+                {
+                    GlobalRegistry.UIExceptionNotifier.Notify(ex, "", "Error ");
+                    _loading = true;
+                    AddRow(bo);
+                    _loading = false;
+                }
+                finally
+                {
+                    _changingCollection = false;
+                }
             }
         }
 
