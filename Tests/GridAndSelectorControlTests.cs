@@ -1,5 +1,6 @@
 using System.Data;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using FireStarterModeller.BO;
 using FireStarterModeller.UI;
@@ -132,7 +133,7 @@ namespace FireStarterModeller.Tests
         }
 
         [Test]
-        public void EditableGridControl_OnAClassesProperties_AddsAPropertyOfAPickedType_SavesAndCancels()
+        public void EditableGridControl_OnAClassesProperties_AddsAPropertyOfAPickedType_SavesCancelsAndDeletes()
         {
             var order = CreateClass("Order");
             DMPropertyType.FindOrCreate(Program.Solution, "System", "Decimal");
@@ -160,6 +161,13 @@ namespace FireStarterModeller.Tests
             gridControl.Buttons["Cancel"].PerformClick();
             Assert.AreEqual(new[] {"Price"}, grid.Rows.Cast<DataGridViewRow>().Where(r => !r.IsNewRow).Select(r => r.Cells["PropertyName"].Value).ToArray());
             Assert.AreSame(price, order.Properties.Single());
+
+            grid.CurrentCell = grid.Rows[0].Cells["PropertyName"];
+            typeof (DataGridView).GetMethod("ProcessDeleteKey", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(grid, new object[] {Keys.Delete});
+            gridControl.Buttons["Save"].PerformClick();
+            Assert.AreEqual(0, order.Properties.Count);
+            Assert.IsTrue(price.Status.IsDeleted);
+            Assert.IsFalse(order.Status.IsDeleted);
         }
 
         [Test]
