@@ -44,6 +44,7 @@ namespace FireStarterModeller.UI
 
             gbx.Controls.Add(SelectorAndBOEditorControl);
             gbx.Width = 400;
+            gbx.Height = 180;
             SelectorAndBOEditorControl.Top = 15;
             SelectorAndBOEditorControl.Left = 5;
             SelectorAndBOEditorControl.Width = 380;
