@@ -355,7 +355,7 @@ namespace Habanero.Faces.Win
 
         private void WriteCell(DataGridViewRow row, DataGridViewColumn column)
         {
-            if (_loading || _collection == null || row.IsNewRow || row.Index < 0) return;
+            if (_loading || ReadOnly || _collection == null || row.IsNewRow || row.Index < 0) return;
             var value = CellValueToPropertyValue(column, row.Cells[column.Index].Value);
             var bo = row.Tag as IBusinessObject;
             if (bo == null && (value == null || "".Equals(value) || false.Equals(value))) return;
