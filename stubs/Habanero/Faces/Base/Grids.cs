@@ -30,7 +30,6 @@ namespace Habanero.Faces.Base
     public interface IDataGridViewColumn
     {
         string Name { get; }
-        string HeaderText { get; set; }
     }
 
     /// <summary>A grid column whose cells are combo boxes of the rows of a data source.</summary>
@@ -44,7 +43,6 @@ namespace Habanero.Faces.Base
     /// <summary>The columns of a grid, by name.</summary>
     public interface IDataGridViewColumnCollection
     {
-        int Count { get; }
         bool Contains(string columnName);
         IDataGridViewColumn this[string columnName] { get; }
     }

@@ -18,7 +18,6 @@ namespace Habanero.Faces.Win
         public DataGridViewColumnWin(DataGridViewColumn column) { DataGridViewColumn = column; }
         public DataGridViewColumn DataGridViewColumn { get; private set; }
         public string Name { get { return DataGridViewColumn.Name; } }
-        public string HeaderText { get { return DataGridViewColumn.HeaderText; } set { DataGridViewColumn.HeaderText = value; } }
     }
 
     /// <summary>
@@ -77,7 +76,6 @@ namespace Habanero.Faces.Win
     {
         private readonly DataGridViewColumnCollection _columns;
         public DataGridViewColumnCollectionWin(DataGridViewColumnCollection columns) { _columns = columns; }
-        public int Count { get { return _columns.Count; } }
         public bool Contains(string columnName) { return this[columnName] != null; }
 
         public IDataGridViewColumn this[string columnName]
