@@ -120,6 +120,12 @@ namespace Habanero.Faces.Win
             CurrentCellDirtyStateChanged += (sender, e) => { if (CurrentCell is DataGridViewCheckBoxCell && IsCurrentCellDirty) CommitEdit(DataGridViewDataErrorContexts.Commit); };
             RowsRemoved += (sender, e) => MarkRemovedRowsForDelete();
             DataError += (sender, e) => e.ThrowException = false;
+            EditingControlShowing += (sender, e) =>
+            {
+                // The combo box starts on the cell's item (Mono's starts on none, and would commit none).
+                var comboBox = e.Control as ComboBox;
+                if (comboBox != null) comboBox.SelectedIndex = comboBox.FindStringExact(Convert.ToString(CurrentCell.FormattedValue));
+            };
         }
 
         IControlCollection IControlHabanero.Controls { get { return new ControlCollectionWin(Controls); } }
