@@ -109,6 +109,7 @@ namespace Habanero.BO
         void IBusinessObjectCollection.CopyTo(Array array, int index) { ((ICollection) _list).CopyTo(array, index); }
         public T Find(Predicate<T> match) { return _list.Find(match); }
         public List<T> FindAll(Predicate<T> match) { return _list.FindAll(match); }
+        public List<TOutput> ConvertAll<TOutput>(Converter<T, TOutput> converter) { return _list.ConvertAll(converter); }
         public bool Exists(Predicate<T> match) { return _list.Exists(match); }
         public void ForEach(Action<T> action) { _list.ToList().ForEach(action); }
         public T[] ToArray() { return _list.ToArray(); }

@@ -69,6 +69,7 @@ namespace Habanero.Faces.Base
     {
         bool AutoSize { get; set; }
         int PreferredWidth { get; }
+        Font Font { get; set; }
     }
 
     public interface ITextBox : IControlHabanero

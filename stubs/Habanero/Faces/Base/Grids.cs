@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using Habanero.Base;
+using Habanero.BO.ClassDefinition;
 
 namespace Habanero.Faces.Base
 {
@@ -62,6 +63,7 @@ namespace Habanero.Faces.Base
     public interface IGridControl : IBOColSelectorControl
     {
         IGridBase Grid { get; }
+        void Initialise(IClassDef classDef, IUIGrid uiGrid);
         IButtonGroupControl Buttons { get; }
         IControlHabanero FilterControl { get; }
         bool AllowUsersToAddBO { get; set; }

@@ -238,16 +238,27 @@ namespace Habanero.Faces.Win
             return Rows.Cast<DataGridViewRow>().FirstOrDefault(row => ReferenceEquals(row.Tag, bo));
         }
 
+        /// <summary>Shows objects of the class with the columns of the given ui grid instead of its "default" one.</summary>
+        public void Initialise(IClassDef classDef, IUIGrid uiGrid)
+        {
+            CreateColumns(classDef, (UIGrid) uiGrid);
+        }
+
         private void CreateColumns(IClassDef classDef)
         {
-            Columns.Clear();
-            _columnsClassDef = classDef;
             var uiDef = ((ClassDef) classDef).GetUIDef("default");
             if (uiDef == null || uiDef.UIGrid == null)
             {
                 throw new HabaneroDeveloperException("The class '" + classDef.ClassName + "' has no default ui grid definition to show it in a grid.");
             }
-            foreach (var gridColumn in uiDef.UIGrid)
+            CreateColumns(classDef, uiDef.UIGrid);
+        }
+
+        private void CreateColumns(IClassDef classDef, UIGrid uiGrid)
+        {
+            Columns.Clear();
+            _columnsClassDef = classDef;
+            foreach (var gridColumn in uiGrid)
             {
                 var propDef = ((ClassDef) classDef).PropDefColIncludingInheritance.FirstOrDefault(def => def.PropertyName == gridColumn.PropertyName);
                 DataGridViewColumn column;
@@ -548,6 +559,7 @@ namespace Habanero.Faces.Win
         }
 
         public IGridBase Grid { get { return _grid; } }
+        public void Initialise(IClassDef classDef, IUIGrid uiGrid) { _grid.Initialise(classDef, uiGrid); }
         public IButtonGroupControl Buttons { get; private set; }
         public IControlHabanero FilterControl { get; private set; }
         public abstract bool AllowUsersToAddBO { get; set; }

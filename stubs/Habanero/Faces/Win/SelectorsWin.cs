@@ -64,11 +64,19 @@ namespace Habanero.Faces.Win
             }
         }
 
+        /// <summary>The selected object; setting it first lists the collection's objects again if they changed since.</summary>
         public IBusinessObject SelectedBusinessObject
         {
             get { return SelectedItem as IBusinessObject; }
             set
             {
+                if (_collection != null && !Items.Cast<object>().SequenceEqual(_collection.Cast<object>()))
+                {
+                    _loading = true;
+                    Items.Clear();
+                    foreach (IBusinessObject bo in _collection) Items.Add(bo);
+                    _loading = false;
+                }
                 var index = value == null ? -1 : Items.IndexOf(value);
                 if (index == SelectedIndex) return;
                 SelectedIndex = index;
