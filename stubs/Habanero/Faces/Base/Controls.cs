@@ -153,6 +153,9 @@ namespace Habanero.Faces.Base
         // Grids and selectors
 
         // Panels, business-object editor forms and trees
+        IErrorProvider CreateErrorProvider();
+        IDefaultBOEditorForm CreateBOEditorForm(Habanero.Base.IBusinessObject bo, string uiDefName);
+        ITreeView CreateTreeView();
 
         // Wizards
 

@@ -278,6 +278,14 @@ namespace Habanero.Faces.Win
         // Grids and selectors
 
         // Panels, business-object editor forms and trees
+        public IErrorProvider CreateErrorProvider() { return new ErrorProviderWin(); }
+
+        public IDefaultBOEditorForm CreateBOEditorForm(Habanero.Base.IBusinessObject bo, string uiDefName)
+        {
+            return new DefaultBOEditorFormWin(bo, uiDefName, this);
+        }
+
+        public ITreeView CreateTreeView() { return new TreeViewWin(); }
 
         // Wizards
 
