@@ -212,7 +212,7 @@ namespace Habanero.Faces.Base
                 }
                 else if (propDef.PropertyType.IsEnum)
                 {
-                    foreach (var value in Enum.GetValues(propDef.PropertyType)) list[value.ToString()] = value;
+                    foreach (var value in Enum.GetValues(propDef.PropertyType).Cast<object>().Distinct()) list[value.ToString()] = value;
                 }
                 _lookupList = list;
                 _comboBox.Items.Clear();
@@ -421,7 +421,7 @@ namespace Habanero.Faces.Base
                     var control = mapper.Control;
                     control.Left = left + LabelWidth;
                     control.Top = top;
-                    control.Width = columnWidth - LabelWidth - 10;
+                    control.Width = columnWidth - LabelWidth - 25;
                     panelInfo.Panel.Controls.Add(label);
                     panelInfo.Panel.Controls.Add(control);
                     panelInfo.FieldInfos.Add(new PanelInfo.FieldInfo(field.PropertyName, label, mapper));
