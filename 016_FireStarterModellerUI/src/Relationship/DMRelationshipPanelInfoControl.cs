@@ -5,7 +5,7 @@ using Habanero.Faces.Base;
 using Habanero.Faces.Win;
 using FireStarterModeller.BO;
 
-namespace FireStarterModeller.UI
+namespace FireStarterModeller.UI.Relationship
 {
     /// <summary>
     /// Control for displaying and editing the details of a relationship: its name, related class, reverse relationship
