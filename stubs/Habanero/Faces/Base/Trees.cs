@@ -60,7 +60,7 @@ namespace Habanero.Faces.Base
 
     /// <summary>
     /// Shows a business object and its relationships in a tree: under an object's node, a node per relationship (its
-    /// multiple relationships and the single ones it does not point to by a foreign key of its own), under which are the
+    /// multiple relationships and the single compositions and aggregations it holds), under which are the
     /// related objects. The given number of levels is loaded at once, deeper ones when their parent is expanded. The
     /// nodes follow added, removed and edited objects.
     /// </summary>
@@ -181,7 +181,8 @@ namespace Habanero.Faces.Base
 
         private static IEnumerable<IRelationship> ChildRelationships(IBusinessObject businessObject)
         {
-            return businessObject.Relationships.Where(relationship => relationship is IMultipleRelationship || !relationship.RelationshipDef.OwningBOHasForeignKey);
+            return businessObject.Relationships.Where(relationship => relationship is IMultipleRelationship
+                || relationship.RelationshipType != RelationshipType.Association && !relationship.RelationshipDef.OwningBOHasForeignKey);
         }
 
         /// <summary>Fills a node that is not loaded yet, and the given number of levels under it.</summary>
