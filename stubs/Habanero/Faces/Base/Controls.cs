@@ -158,6 +158,8 @@ namespace Habanero.Faces.Base
         ITreeView CreateTreeView();
 
         // Wizards
+        IWizardControl CreateWizardControl(IWizardController wizardController);
+        IWizardForm CreateWizardForm(IWizardController wizardController);
 
         // Text editors
     }

@@ -288,6 +288,15 @@ namespace Habanero.Faces.Win
         public ITreeView CreateTreeView() { return new TreeViewWin(); }
 
         // Wizards
+        public IWizardControl CreateWizardControl(IWizardController wizardController)
+        {
+            return new WizardControlWin(wizardController, this);
+        }
+
+        public IWizardForm CreateWizardForm(IWizardController wizardController)
+        {
+            return new WizardFormWin(wizardController, this);
+        }
 
         // Text editors
     }
