@@ -144,5 +144,28 @@ namespace FireStarterModeller.Tests
             Assert.AreEqual(0, ((TreeView) control.Controls[0]).Nodes.Count);
             form.Dispose();
         }
+
+        [Test]
+        public void RelationshipEditorControl_EditsNameRelatedClassAndCardinality_AndShowsItsRelatedProperties()
+        {
+            var customer = AddClass("Customer");
+            var order = AddClass("Order");
+            var relationship = customer.OwnerRelationships.CreateBusinessObject();
+            var editor = new DMRelationshipEditorControl(_factory) {BusinessObject = relationship};
+            var panelInfo = editor.RelationshipPanelInfo.DetailPanelInfo;
+            panelInfo.FieldInfos["RelationshipName"].InputControl.Text = "Orders";
+            ((IComboBox) panelInfo.FieldInfos["ReverseRelationship.ClassDM"].InputControl).SelectedItem = order;
+            panelInfo.FieldInfos["ReverseRelationship.RelationshipName"].InputControl.Text = "Customer";
+            ((IComboBox) panelInfo.FieldInfos["Cardinality"].InputControl).SelectedItem = Cardinality.Multiple.ToString();
+            ((ICheckBox) editor.RelationshipPanelInfo.MoreDetailPanelInfo.FieldInfos["GenerateCode"].InputControl).Checked = false;
+
+            Assert.AreEqual("Orders", relationship.RelationshipName);
+            Assert.AreSame(order, relationship.RelatedClass);
+            Assert.AreEqual("Customer", relationship.ReverseRelationshipName);
+            Assert.AreEqual(Cardinality.Multiple, relationship.Cardinality);
+            Assert.AreEqual(false, relationship.GenerateCode);
+            Assert.IsNotNull(relationship.DMSortOrder);
+            Assert.AreSame(relationship.RelationshipProperties, ((DMRelatedPropertiesControl) editor.RelationshipPropertiesControl).BusinessObjectCollection);
+        }
     }
 }
