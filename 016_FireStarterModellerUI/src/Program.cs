@@ -129,6 +129,8 @@ namespace FireStarterModeller.UI
             if (dmClass == null) return;
             IWizardForm wizardForm = GlobalUIRegistry.ControlFactory.CreateWizardForm(new DeleteDMClassWizardController(dmClass));
             wizardForm.Text = "Delete class '" + dmClass + "'";
+            wizardForm.Width = 600;
+            wizardForm.Height = 400;
             wizardForm.ShowDialog();
         }
 
