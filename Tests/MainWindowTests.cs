@@ -147,5 +147,36 @@ namespace FireStarterModeller.Tests
             _notifier.RethrowRecordedException();
             Assert.AreEqual("Number", order.UniqueConstraints.Single().UniqueConstraintProperties.Single().Property.PropertyName);
         }
+
+        [Test]
+        public void Delete_RunsTheDeleteClassWizardOnTheSelectedClass_AndCreateSubclassTheCreateSubclassWizard()
+        {
+            var customer = AddClassWithNew("Customer");
+            var order = AddClassWithNew("Order");
+            Find<DMSolutionControl>().SelectClass(customer);
+            var timer = new Timer {Interval = 200};
+            timer.Tick += delegate
+            {
+                timer.Stop();
+                Find<Button>(Application.OpenForms.Cast<Form>().Last()).Single(button => button.Text == "Finish").PerformClick();
+            };
+            timer.Start();
+            Find<Button>(Find<DMSolutionControl>()).Single(button => button.Text == "&Delete").PerformClick();
+            Assert.AreEqual(new[] {"Order"}, Broker.GetBusinessObjectCollection<DMClass>(null).Select(dmClass => dmClass.ClassNameBO).ToArray());
+
+            timer = new Timer {Interval = 200};
+            timer.Tick += delegate
+            {
+                timer.Stop();
+                var form = Application.OpenForms.Cast<Form>().Last();
+                var step = Find<FireStarterModeller.UI.Wizards.CreateSubClassWizardStep>(form).Single();
+                step.SuperClassComboBox.SelectedItem = order;
+                step.ClassNameTextBox.Text = "RushOrder";
+                Find<Button>(form).Single(button => button.Text == "Finish").PerformClick();
+            };
+            timer.Start();
+            ((ToolStripMenuItem) _mainForm.MainMenuStrip.Items[0]).DropDownItems[0].PerformClick();
+            Assert.AreSame(order, Program.Solution.AllClasses.Single(dmClass => dmClass.ClassNameBO == "RushOrder").SuperClass);
+        }
     }
 }
