@@ -146,16 +146,23 @@ namespace Habanero.Faces.Win
         }
     }
 
-    /// <summary>A window holding a wizard control: Finish closes it with OK, Cancel with Cancel; refusals show in a message box.</summary>
+    /// <summary>A window holding a wizard control: Finish closes it with OK, Cancel with Cancel; a step's refusal shows below the step.</summary>
     public class WizardFormWin : FormWin, IWizardForm
     {
+        private readonly Label _messageLabel = new Label
+        {
+            Dock = System.Windows.Forms.DockStyle.Bottom, Height = 40, ForeColor = System.Drawing.Color.DarkRed
+        };
+
         public WizardFormWin(IWizardController wizardController, IControlFactory controlFactory)
         {
             var wizardControl = new WizardControlWin(wizardController, controlFactory) { Dock = System.Windows.Forms.DockStyle.Fill };
             WizardControl = wizardControl;
             Controls.Add(wizardControl);
+            Controls.Add(_messageLabel);
             StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
-            wizardControl.MessagePosted += ShowMessage;
+            wizardControl.MessagePosted += message => _messageLabel.Text = message;
+            wizardControl.StepChanged += step => _messageLabel.Text = "";
             wizardControl.Finished += delegate { CloseWith(System.Windows.Forms.DialogResult.OK); };
             wizardControl.CancelButton.Click += delegate { CloseWith(System.Windows.Forms.DialogResult.Cancel); };
             wizardControl.Start();
@@ -163,10 +170,10 @@ namespace Habanero.Faces.Win
 
         public IWizardControl WizardControl { get; private set; }
 
-        /// <summary>Shows the message of a step that refuses to move on.</summary>
-        protected virtual void ShowMessage(string message)
+        /// <summary>The message of the last step that refused to move on ("" after a step change).</summary>
+        public string Message
         {
-            MessageBox.Show(this, message, Text, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Warning);
+            get { return _messageLabel.Text; }
         }
 
         private void CloseWith(System.Windows.Forms.DialogResult dialogResult)
