@@ -42,7 +42,7 @@ namespace FireStarterModeller.UI
 
         /// <summary>
         /// Loads the class definitions, keeps the business objects in memory, shows errors in a message box and
-        /// creates a new solution with one assembly as its default. Sets up the container: a relationship
+        /// creates a new solution with one assembly as its default; the screens draw Windows Forms controls. Sets up the container: a relationship
         /// (IDMRelationship) is a new DMRelationship.
         /// </summary>
         public static void Setup()
@@ -55,6 +55,7 @@ namespace FireStarterModeller.UI
             Container = new Microsoft.Practices.Unity.UnityContainer();
             Container.RegisterType<IDMRelationship, DMRelationship>(new InjectionConstructor());
             Solution = new DMSolution("Solution") {DefaultAssembly = new DMAssembly("Solution.BO")};
+            Habanero.Faces.Base.GlobalUIRegistry.ControlFactory = new ControlFactoryWin();
         }
 
         /// <summary>
