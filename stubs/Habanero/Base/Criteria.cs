@@ -36,6 +36,16 @@ namespace Habanero.Base
 
         public Criteria(LogicalOp logicalOp, Criteria criteria) : this(null, logicalOp, criteria) { }
 
+        /// <summary>A criteria string; the stand-in reads only the empty one (no criteria: all objects).</summary>
+        public static implicit operator Criteria(string criteria)
+        {
+            if (!string.IsNullOrEmpty(criteria))
+            {
+                throw new Exceptions.HabaneroDeveloperException("The stand-in reads no criteria strings: '" + criteria + "'.");
+            }
+            return null;
+        }
+
         /// <summary>Criteria that match the objects with the given primary key's values.</summary>
         public static Criteria FromPrimaryKey(IPrimaryKey primaryKey)
         {

@@ -102,6 +102,8 @@ namespace Habanero.Faces.Base
         int Value { get; set; }
         int Step { get; set; }
         void PerformStep();
+        void Increment(int value);
+        void ResumeLayout(bool performLayout);
     }
 
     /// <summary>A window.</summary>

@@ -5,6 +5,7 @@ using Habanero.Base;
 using Habanero.BO;
 using Habanero.Faces.Base;
 using Habanero.Faces.Win;
+using DockStyle = System.Windows.Forms.DockStyle;
 
 namespace Firestarter.DB.Schema.UI
 {

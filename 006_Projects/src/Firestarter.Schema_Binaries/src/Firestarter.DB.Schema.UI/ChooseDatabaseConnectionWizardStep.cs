@@ -123,7 +123,9 @@ namespace Firestarter.DB.Schema.UI
         /// </summary>
         public override bool CanMoveOn(out string message)
         {
-            return IsDatabaseConnectionValid(out message);
+            bool isValid = IsDatabaseConnectionValid(out message);
+            if (isValid && _reverseEngineering != null) _reverseEngineering.DatabaseConnectionInfo = DatabaseConnectionInfo;
+            return isValid;
         }
 
         private bool IsDatabaseConnectionValid(out string message)

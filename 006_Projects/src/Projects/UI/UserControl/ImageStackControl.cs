@@ -3,12 +3,13 @@ namespace Firestarter.DB.Schema.UI
     using System.Collections.Generic;
     using System.Drawing;
     using System.Windows.Forms;
+    using Habanero.Faces.Win;
 
     /// <summary>
     /// Shows a column of pictures, one per object (e.g. per wizard step): the current object's picture in its
     /// selected form, the others unselected.
     /// </summary>
-    public class ImageStackControl : UserControl
+    public class ImageStackControl : UserControlWin
     {
         private readonly List<object> _objects = new List<object>();
         private readonly List<Image[]> _images = new List<Image[]>();
