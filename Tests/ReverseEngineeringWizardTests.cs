@@ -115,6 +115,7 @@ namespace FireStarterModeller.Tests
             var tree = Find<DatabaseInfoTreeViewWin>(approveStep);
             CollectionAssert.IsSubsetOf(new[] {"customer", "basket", "email", "fk_basket_customer (basket)"}, VisibleNodes(tree.Nodes));
             Assert.AreEqual(0, approveStep.StoredDatabase.Views.Count);
+            Assert.AreSame(approveStep, Find<ImageStackControl>(_form).CurrentObject);
             Click(wizard.FinishButton);
             CollectionAssert.IsEmpty(_errors);
             var customer = Program.Solution.AllClasses.Cast<DMClass>().Single(dmClass => dmClass.ClassNameBO == "Customer");
@@ -149,6 +150,41 @@ namespace FireStarterModeller.Tests
             Assert.AreSame(controller.Step1, controller.GetCurrentStep());
             Assert.IsFalse(wizard.PreviousButton.Enabled);
             Assert.AreEqual(2, messages.Count);
+        }
+
+        private class ContextMenuControllerWithoutPopup : DatabaseInfoContextMenuController
+        {
+            public ContextMenuControllerWithoutPopup(DatabaseInfoTreeViewWin treeView) : base(treeView) { }
+            public bool Shown;
+            protected override void ShowContextMenu(TreeViewWin treeView, System.Drawing.Point clickLocation) { Shown = true; }
+        }
+
+        [Test]
+        public void ChangesTree_RightClickOnAnAddedColumn_OffersToMergeARenamedColumn()
+        {
+            var table = new DBTable {TableName = "t", PendingChangeType = FireStarter.Base.ChangeType.Update};
+            table.Columns.Add(new DBColumn("c") {PendingChangeType = FireStarter.Base.ChangeType.Add});
+            var tree = new DatabaseInfoTreeViewWin {Dock = System.Windows.Forms.DockStyle.Fill};
+            new TreeViewController(tree).LoadTreeView(table, 3);
+            var contextMenu = new ContextMenuControllerWithoutPopup(tree);
+            _form.Controls.Add(tree);
+            _form.Show();
+            var columnNode = tree.Nodes[0].Nodes.Cast<TreeNode>().Single(node => node.Text == "Columns").Nodes[0];
+            tree.PerformMouseClick(new MouseEventArgs(MouseButtons.Right, 1, columnNode.Bounds.X + 5, columnNode.Bounds.Y + 5, 0));
+            Assert.IsTrue(contextMenu.Shown);
+            Assert.AreSame(columnNode, tree.SelectedNode);
+            Assert.AreEqual(new[] {false, true}, contextMenu.TreeViewContextMenu.MenuItems.Cast<MenuItem>().Select(item => item.Enabled));
+        }
+
+        [Test]
+        public void ErrorsForm_ListsTheWarnings_YesClosesItWithYes()
+        {
+            var form = (Form) new FireStarterFormsController(GlobalUIRegistry.ControlFactory).CreateShowErrorsForm(
+                new IBOError[] {new BOError("Class has no key", ErrorLevel.Warning)}, "Warnings Reported", "There were warnings.", "Continue?");
+            form.Show();
+            Assert.AreEqual("Warning: Class has no key", Find<ListBox>(form).Items[0]);
+            Click(Find<ButtonGroupControlWin>(form)["Yes"]);
+            Assert.AreEqual(System.Windows.Forms.DialogResult.Yes, form.DialogResult);
         }
 
         [Test]
