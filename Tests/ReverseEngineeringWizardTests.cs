@@ -187,19 +187,41 @@ namespace FireStarterModeller.Tests
             Assert.AreEqual(System.Windows.Forms.DialogResult.Yes, form.DialogResult);
         }
 
-        [Test]
-        public void SecondRun_AfterAlterTable_TreeShowsOnlyTheChangedItems_FinishImportsThem()
+        /// <summary>Imports the database with the wizard, alters it, and runs the wizard again up to its last step.</summary>
+        private IWizardControl RunAgainAfter(string alterSql)
         {
             var wizard = ShowWizard(CreateReverseEngineering());
             EnterConnection(wizard, Setting("TestDbPassword"));
             Click(wizard.NextButton);
             Click(wizard.NextButton);
             Click(wizard.FinishButton);
-            RunSql("ALTER TABLE customer ADD phone VARCHAR(20);");
+            RunSql(alterSql);
             _form.Controls.Clear();
             wizard = ShowWizard(CreateReverseEngineering());
             Click(wizard.NextButton);
             Click(wizard.NextButton);
+            return wizard;
+        }
+
+        [Test]
+        public void SecondRun_RenamedColumnMergedWithItsRemovedColumn_KeepsItsPropertyMappedToTheNewName()
+        {
+            var wizard = RunAgainAfter("ALTER TABLE customer CHANGE name full_name VARCHAR(50);");
+            var table = ((ApproveSchemaChangesWizardStep) wizard.WizardController.GetCurrentStep()).StoredDatabase.GetTable("customer");
+            var added = table.Columns.Single(column => column.ColumnName == "full_name");
+            var candidates = DatabaseInfoContextMenuController.GetPotentialRenamedBOsFor(added);
+            DatabaseInfoContextMenuController.MergeRenamedBOs(candidates.Single(), added);
+            Assert.AreEqual("full_name", table.Columns.Single(column => column.PendingChangeType == FireStarter.Base.ChangeType.Rename).ColumnName);
+            Click(wizard.FinishButton);
+            var customer = Program.Solution.AllClasses.Cast<DMClass>().Single(dmClass => dmClass.ClassNameBO == "Customer");
+            Assert.AreEqual("full_name", customer.Properties.Single(property => property.PropertyName == "Name").MappedDBColumnName);
+            Assert.AreEqual(4, customer.Properties.Count);
+        }
+
+        [Test]
+        public void SecondRun_AfterAlterTable_TreeShowsOnlyTheChangedItems_FinishImportsThem()
+        {
+            var wizard = RunAgainAfter("ALTER TABLE customer ADD phone VARCHAR(20);");
             var changesControl = ((ApproveSchemaChangesWizardStep) wizard.WizardController.GetCurrentStep()).DatabaseInfoChangesControl;
             ((CheckBox) ((Control) changesControl.FilterPanel).Controls.Cast<Control>().Single(box => box.Text == "Unchanged")).Checked = false;
             var tree = Find<DatabaseInfoTreeViewWin>(changesControl);

@@ -6,6 +6,7 @@ namespace Firestarter.DB.Schema.UI
     using System.Windows.Forms;
     using Firestarter.DB.Schema.BO;
     using FireStarter.Base;
+    using FireStarter.Base.BusinessObjectMerger;
     using Habanero.Base.Exceptions;
     using Habanero.Faces.Base;
     using Habanero.Faces.Win;
@@ -86,6 +87,7 @@ namespace Firestarter.DB.Schema.UI
             }
             MenuItem selectedItem = GetMenuItem(selectedBo);
             selectedItem.Enabled = MenuItemShouldBeEnabled(selectedBo);
+            selectedItem.Click += delegate { MergeRenamed(selectedBo); };
         }
 
         /// <summary>
@@ -113,6 +115,76 @@ namespace Firestarter.DB.Schema.UI
         public static bool MenuItemShouldBeEnabled(IMergableBo selectedBo)
         {
             return selectedBo.PendingChangeType == ChangeType.Add || selectedBo.PendingChangeType == ChangeType.Delete;
+        }
+
+        private void MergeRenamed(IMergableBo selectedBo)
+        {
+            IMergableBo otherBo = ChooseRenamedBO(selectedBo, GetPotentialRenamedBOsFor(selectedBo));
+            if (otherBo == null) return;
+            bool selectedIsRemoved = selectedBo.PendingChangeType == ChangeType.Delete;
+            MergeRenamedBOs(selectedIsRemoved ? selectedBo : otherBo, selectedIsRemoved ? otherBo : selectedBo);
+        }
+
+        /// <summary>
+        /// Lets the user choose, among the candidates, the object that the selected one was renamed from or to;
+        /// returns null if the user cancels.
+        /// </summary>
+        protected virtual IMergableBo ChooseRenamedBO(IMergableBo selectedBo, List<IMergableBo> candidates)
+        {
+            IControlFactory factory = GlobalUIRegistry.ControlFactory;
+            IFormHabanero form = factory.CreateForm();
+            form.Text = GetMenuItemName(selectedBo).TrimEnd('.');
+            form.Size = new Size(350, 140);
+            IComboBox comboBox = factory.CreateComboBox();
+            foreach (IMergableBo candidate in candidates) comboBox.Items.Add(candidate);
+            IButtonGroupControl buttons = factory.CreateButtonGroupControl();
+            buttons.AddButton("Cancel", delegate { form.DialogResult = Habanero.Faces.Base.DialogResult.Cancel; });
+            buttons.AddButton("OK", delegate { form.DialogResult = Habanero.Faces.Base.DialogResult.OK; });
+            BorderLayoutManager layoutManager = factory.CreateBorderLayoutManager(form);
+            layoutManager.AddControl(factory.CreateLabel(selectedBo + " was renamed from or to:"), BorderLayoutManager.Position.North);
+            layoutManager.AddControl(comboBox, BorderLayoutManager.Position.Centre);
+            layoutManager.AddControl(buttons, BorderLayoutManager.Position.South);
+            form.StartPosition = Habanero.Faces.Base.FormStartPosition.CenterParent;
+            return form.ShowDialog() == Habanero.Faces.Base.DialogResult.OK ? comboBox.SelectedItem as IMergableBo : null;
+        }
+
+        /// <summary>
+        /// Merges a removed table or column with the added one it was renamed to: the removed (stored) one takes
+        /// the added one's name, values and children, as the schema merge would have merged them, and is marked
+        /// renamed; what pointed at the added one points at it; the added one goes.
+        /// </summary>
+        public static void MergeRenamedBOs(IMergableBo removedBo, IMergableBo addedBo)
+        {
+            SolutionTraverser traverser = new SolutionTraverser();
+            traverser.Traverse(removedBo, bo => bo.PendingChangeType = ChangeType.NoChange);
+            MergeableBORegistry.Instance.Resolve(removedBo.GetType()).MergeBOFrom(addedBo, removedBo);
+            removedBo.PendingChangeType = ChangeType.Rename;
+            traverser.Traverse(removedBo, bo => bo.PendingChangeApproved = bo.PendingChangeType != ChangeType.NoChange);
+            DBTable addedTable = addedBo as DBTable;
+            if (addedTable != null)
+            {
+                DBTable removedTable = (DBTable) removedBo;
+                foreach (DBForeignKey foreignKey in addedTable.RelatedForeignKeys.ToList()) foreignKey.RelatedTable = removedTable;
+                foreach (DBColumn column in addedTable.Columns.ToList())
+                {
+                    DBColumn removedColumn = removedTable.Columns.Find(dbColumn => dbColumn.ColumnName == column.ColumnName);
+                    if (removedColumn != null) PointForeignKeyColumnsAt(column, removedColumn, fkColumn => !addedTable.ForeignKeys.Contains(fkColumn.ForeignKey));
+                }
+                ((DBDatabase) addedTable.Database).Tables.Remove(addedTable);
+                return;
+            }
+            DBColumn addedColumn = (DBColumn) addedBo;
+            DBColumn keptColumn = (DBColumn) removedBo;
+            PointForeignKeyColumnsAt(addedColumn, keptColumn, fkColumn => true);
+            foreach (DBKeyColumn column in addedColumn.KeyColumns.ToList()) column.Column = keptColumn;
+            if (addedColumn.PrimaryKeyColumn != null) addedColumn.PrimaryKeyColumn.Column = keptColumn;
+            addedColumn.Table.Columns.Remove(addedColumn);
+        }
+
+        private static void PointForeignKeyColumnsAt(DBColumn fromColumn, DBColumn toColumn, System.Func<DBForeignKeyColumn, bool> mustPoint)
+        {
+            foreach (DBForeignKeyColumn column in fromColumn.ForeignKeyColumnsAsParentColumn.Where(mustPoint).ToList()) column.ParentColumn = toColumn;
+            foreach (DBForeignKeyColumn column in fromColumn.ForeignKeyColumnsAsRelatedColumn.Where(mustPoint).ToList()) column.RelatedColumn = toColumn;
         }
 
         /// <summary>
