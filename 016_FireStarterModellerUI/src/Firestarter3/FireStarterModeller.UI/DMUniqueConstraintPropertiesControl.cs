@@ -7,12 +7,10 @@ using Firestarter.DB.Schema.Logic;
 using Habanero.BO;
 using Habanero.BO.ClassDefinition;
 using Habanero.BO.Loaders;
-using Habanero.BO.SaveStrategies;
 using Habanero.Faces.Base;
 using Habanero.Faces.Win;
 using Habanero.Base;
 using Habanero.Base.Exceptions;
-using Firestarter.DM_DB.Logic;
 using FireStarterModeller.BO;
 using Microsoft.Practices.Unity;
 
@@ -46,6 +44,7 @@ namespace FireStarterModeller.UI
 
             gbx.Controls.Add(SelectorAndBOEditorControl);
             gbx.Width = 400;
+            gbx.Height = 180;
             SelectorAndBOEditorControl.Top = 15;
             SelectorAndBOEditorControl.Left = 5;
             SelectorAndBOEditorControl.Width = 380;

@@ -153,8 +153,15 @@ namespace Habanero.Faces.Base
         DialogResult ShowMessageBox(string message, string title, MessageBoxButtons buttons, MessageBoxIcon icon);
 
         // Grids and selectors
+        IEditableGridControl CreateEditableGridControl();
+        IReadOnlyGridControl CreateReadOnlyGridControl();
+        IBOComboBoxSelector CreateComboBoxSelector();
+        IMultiSelector<T> CreateMultiSelector<T>();
 
         // Panels, business-object editor forms and trees
+        IErrorProvider CreateErrorProvider();
+        IDefaultBOEditorForm CreateBOEditorForm(Habanero.Base.IBusinessObject bo, string uiDefName);
+        ITreeView CreateTreeView();
 
         // Wizards
         IWizardControl CreateWizardControl(IWizardController wizardController);

@@ -276,8 +276,23 @@ namespace Habanero.Faces.Win
         }
 
         // Grids and selectors
+        public IEditableGridControl CreateEditableGridControl() { return new EditableGridControlWin(this); }
+
+        public IReadOnlyGridControl CreateReadOnlyGridControl() { return new ReadOnlyGridControlWin(this); }
+
+        public IBOComboBoxSelector CreateComboBoxSelector() { return new ComboBoxSelectorWin(); }
+
+        public IMultiSelector<T> CreateMultiSelector<T>() { return new MultiSelectorWin<T>(this); }
 
         // Panels, business-object editor forms and trees
+        public IErrorProvider CreateErrorProvider() { return new ErrorProviderWin(); }
+
+        public IDefaultBOEditorForm CreateBOEditorForm(Habanero.Base.IBusinessObject bo, string uiDefName)
+        {
+            return new DefaultBOEditorFormWin(bo, uiDefName, this);
+        }
+
+        public ITreeView CreateTreeView() { return new TreeViewWin(); }
 
         // Wizards
         public IWizardControl CreateWizardControl(IWizardController wizardController)
