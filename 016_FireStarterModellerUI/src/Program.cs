@@ -2,6 +2,8 @@ using System;
 using System.Windows.Forms;
 using Firestarter.DB.Schema.BO;
 using Firestarter.DB.Schema.Logic;
+using Firestarter.DB.Schema.UI;
+using Firestarter.DB_DomainModel.Logic;
 using FireStarterModeller.BO;
 using FireStarterModeller.UI.Wizards;
 using Habanero.Base;
@@ -111,6 +113,11 @@ namespace FireStarterModeller.UI
             var menu = new MenuStrip();
             var modelMenu = new ToolStripMenuItem("&Model");
             modelMenu.DropDownItems.Add("Create &subclass…", null, delegate { solutionControl.CreateSubClass(); });
+            modelMenu.DropDownItems.Add("&Reverse engineer database…", null, delegate
+            {
+                ReverseEngineerDatabase();
+                solutionControl.Solution = Solution;
+            });
             menu.Items.Add(modelMenu);
             var form = new Form {Text = "FireStarter Modeller", Width = 1024, Height = 768, StartPosition = FormStartPosition.CenterScreen};
             form.Controls.Add(tabs);
@@ -118,6 +125,19 @@ namespace FireStarterModeller.UI
             form.Controls.Add(menu);
             form.MainMenuStrip = menu;
             return form;
+        }
+
+        /// <summary>
+        /// Reads a database into the solution with the reverse-engineering wizard: the first time with new settings and
+        /// a new connection (which the user fills in, or picks a saved one), later with the solution's reverse
+        /// engineering; Finish imports the approved changes.
+        /// </summary>
+        public static void ReverseEngineerDatabase()
+        {
+            var controller = new DBToDMReverseEngineeringController(Solution);
+            ReverseEngineering reverseEngineering = controller.CreateReverseEngineeringForSolution(new ReverseEngineeringSettings(), new DatabaseConnectionInfo());
+            DbSchemaReverseEngineeringWizardControl.ShowDBReverseEngineeringWizard(new FireStarterFormsController(GlobalUIRegistry.ControlFactory),
+                reverseEngineering, controller.CreateDBToDMImporterFactory().CreateDBChangesImporter());
         }
 
         /// <summary>
