@@ -5,6 +5,7 @@ using Firestarter.DB.Schema.Logic;
 using Firestarter.DB.Schema.UI;
 using Firestarter.DB_DomainModel.Logic;
 using FireStarterModeller.BO;
+using FireStarterModeller.UI.ViewEditor;
 using FireStarterModeller.UI.Wizards;
 using Habanero.Base;
 using Habanero.BO;
@@ -71,7 +72,7 @@ namespace FireStarterModeller.UI
 
         /// <summary>
         /// Creates the main window: the solution's classes on the left; the selected class, its properties (with the
-        /// selected property's rule), relationships and unique constraints, the default assembly and the solution's
+        /// selected property's rule), relationships, unique constraints and UI views, the default assembly and the solution's
         /// tree in tabs on the right.
         /// </summary>
         public static Form CreateMainForm()
@@ -84,11 +85,13 @@ namespace FireStarterModeller.UI
             var relationshipsControl = new DMRelationshipsControl(factory) {Dock = DockStyle.Fill};
             var uniqueConstraintsGrid = factory.CreateEditableGridControl();
             var uniqueConstraintControl = new DMUniqueConstraintPropertiesControl(factory) {Dock = DockStyle.Bottom, Height = 250};
+            var viewsEditor = new XmlUIViewsEditorControl(factory, new FireStarterFormsController(factory));
             var tabs = new TabControl {Dock = DockStyle.Fill};
             AddTab(tabs, "Class", classEditor);
             AddTab(tabs, "Properties", (Control) propertiesGrid, propRuleControl);
             AddTab(tabs, "Relationships", relationshipsControl);
             AddTab(tabs, "Unique Constraints", (Control) uniqueConstraintsGrid, uniqueConstraintControl);
+            AddTab(tabs, "Views", viewsEditor);
             AddTab(tabs, "Assembly", new ProjectAssemblyInfoControl(factory) {BusinessObject = Solution.DefaultAssembly, Dock = DockStyle.Fill});
             AddTab(tabs, "Solution", new ViewAllDomainObjectsInSolution(factory) {DMSolution = Solution, Dock = DockStyle.Fill});
             new BOSelectorAndEditorManager(propertiesGrid, propRuleControl);
@@ -107,6 +110,7 @@ namespace FireStarterModeller.UI
                 typeColumn.DisplayMember = "PropertyTypeName";
                 typeColumn.ValueMember = "PropertyTypeID";
                 uniqueConstraintsGrid.BusinessObjectCollection = dmClass == null ? new BusinessObjectCollection<DMUniqueConstraint>() : dmClass.UniqueConstraints;
+                viewsEditor.EditUIViews(dmClass);
             };
             solutionControl.Solution = Solution;
             solutionControl.DeleteClicked += delegate { ShowDeleteClassWizard(solutionControl); };

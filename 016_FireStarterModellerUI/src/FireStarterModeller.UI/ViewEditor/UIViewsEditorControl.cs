@@ -150,10 +150,9 @@ namespace FireStarterModeller.UI.ViewEditor
             {
                 Habanero.BO.Loaders.XmlUILoader uiLoader = new Habanero.BO.Loaders.XmlUILoader(new Habanero.BO.Loaders.DtdLoader(), new FMDefClassFactory(DMClass.Solution));
                 UIView newUiView = (UIView)uiLoader.LoadUIDef(XMLEditorControl.UIViewXmlEditor.Text);
+                if (newUiView == null) return;
                 // Old view has to be deleted because the UIViewLoader will update the existing instead of creating a new UIView
                 XMLEditorControl.CurrentUIView.MarkForDelete();
-
-                if (newUiView == null) return;
 
                 DMClass.UIViews.Add(newUiView);
                 SelectorControl.SelectedUIView = newUiView;
