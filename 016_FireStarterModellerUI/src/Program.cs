@@ -123,7 +123,7 @@ namespace FireStarterModeller.UI
                 solutionControl.Solution = Solution;
             });
             menu.Items.Add(modelMenu);
-            var form = new Form {Text = "FireStarter Modeller", Width = 1024, Height = 768, StartPosition = FormStartPosition.CenterScreen};
+            var form = new Form {Text = "FireStarter Modeller", Width = 1100, Height = 768, StartPosition = FormStartPosition.CenterScreen};
             form.Controls.Add(tabs);
             form.Controls.Add(solutionControl);
             form.Controls.Add(menu);
