@@ -156,7 +156,7 @@ namespace FireStarterModeller.Tests
             panelInfo.FieldInfos["RelationshipName"].InputControl.Text = "Orders";
             ((IComboBox) panelInfo.FieldInfos["ReverseRelationship.ClassDM"].InputControl).SelectedItem = order;
             panelInfo.FieldInfos["ReverseRelationship.RelationshipName"].InputControl.Text = "Customer";
-            ((IComboBox) panelInfo.FieldInfos["Cardinality"].InputControl).SelectedItem = Cardinality.Multiple.ToString();
+            ((IComboBox) panelInfo.FieldInfos["Cardinality"].InputControl).SelectedItem = "Multiple";
             ((ICheckBox) editor.RelationshipPanelInfo.MoreDetailPanelInfo.FieldInfos["GenerateCode"].InputControl).Checked = false;
 
             Assert.AreEqual("Orders", relationship.RelationshipName);

@@ -212,7 +212,11 @@ namespace Habanero.Faces.Base
                 }
                 else if (propDef.PropertyType.IsEnum)
                 {
-                    foreach (var value in Enum.GetValues(propDef.PropertyType).Cast<object>().Distinct()) list[value.ToString()] = value;
+                    // each value once, by the first name the enum declares for it
+                    foreach (var enumField in propDef.PropertyType.GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static))
+                    {
+                        if (!list.ContainsValue(enumField.GetValue(null))) list[enumField.Name] = enumField.GetValue(null);
+                    }
                 }
                 _lookupList = list;
                 _comboBox.Items.Clear();
