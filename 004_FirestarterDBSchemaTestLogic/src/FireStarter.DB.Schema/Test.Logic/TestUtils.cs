@@ -13,8 +13,7 @@ namespace Firestarter.DB.Schema.Test.Logic
         public static void LoadClassDefs()
         {
             ClassDef.ClassDefs.Clear();
-            string xml = BOBroker.GetClassDefsXml();
-            ClassDef.ClassDefs.Add(new XmlClassDefsLoader(xml, new DtdLoader()).LoadClassDefs());
+            ClassDef.ClassDefs.Add(SchemaClassDefLoader.GetLoadedClassDefs());
         }
 
         private static readonly Random _random = new Random();
