@@ -3,9 +3,7 @@ using Habanero.Faces.Base;
 using Habanero.Faces.Win;
 using FireStarterModeller.BO;
 using FireStarterModeller.UI;
-using FireStarterModeller.Test.BO;
 using NUnit.Framework;
-using Rhino.Mocks;
 using System.Windows.Forms;
 
 namespace FireStarterModeller.Test.UI

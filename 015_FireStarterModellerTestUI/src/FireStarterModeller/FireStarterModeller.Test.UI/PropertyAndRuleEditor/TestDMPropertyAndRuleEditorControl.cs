@@ -6,7 +6,6 @@ using FireStarterModeller.UI;
 using FireStarterModeller.Test;
 
 using NUnit.Framework;
-using Rhino.Mocks;
 
 namespace FireStarterModeller.Test.UI
 {

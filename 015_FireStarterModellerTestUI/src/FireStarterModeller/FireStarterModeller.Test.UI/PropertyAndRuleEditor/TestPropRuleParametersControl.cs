@@ -4,10 +4,8 @@ using Habanero.Faces.Win;
 using FireStarterModeller.BO;
 using FireStarterModeller.UI;
 using FireStarterModeller.Test;
-using FireStarterModeller.Test.BO;
 
 using NUnit.Framework;
-using Rhino.Mocks;
 
 namespace FireStarterModeller.Test.UI
 {
