@@ -157,6 +157,9 @@ namespace Habanero.Faces.Base
         IMultiSelector<T> CreateMultiSelector<T>();
 
         // Panels, business-object editor forms and trees
+        IErrorProvider CreateErrorProvider();
+        IDefaultBOEditorForm CreateBOEditorForm(Habanero.Base.IBusinessObject bo, string uiDefName);
+        ITreeView CreateTreeView();
 
         // Wizards
         IWizardControl CreateWizardControl(IWizardController wizardController);

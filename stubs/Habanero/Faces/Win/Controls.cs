@@ -285,6 +285,14 @@ namespace Habanero.Faces.Win
         public IMultiSelector<T> CreateMultiSelector<T>() { return new MultiSelectorWin<T>(this); }
 
         // Panels, business-object editor forms and trees
+        public IErrorProvider CreateErrorProvider() { return new ErrorProviderWin(); }
+
+        public IDefaultBOEditorForm CreateBOEditorForm(Habanero.Base.IBusinessObject bo, string uiDefName)
+        {
+            return new DefaultBOEditorFormWin(bo, uiDefName, this);
+        }
+
+        public ITreeView CreateTreeView() { return new TreeViewWin(); }
 
         // Wizards
         public IWizardControl CreateWizardControl(IWizardController wizardController)
