@@ -73,6 +73,7 @@ namespace Firestarter.DB.Schema.BO
                         connectionInfo.Database = databaseConfig.Database;
                         connectionInfo.UserName = databaseConfig.UserName;
                         connectionInfo.Password = databaseConfig.Password;
+                        connectionInfo.Port = databaseConfig.Port;
                         return connectionInfo;
                 }
 
