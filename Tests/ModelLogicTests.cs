@@ -265,12 +265,16 @@ namespace FireStarterModeller.Tests
         [Test]
         public void ConfigurationExporter_ExportSolution_SavesTheSolutionThroughTheDataStore()
         {
-            AddClass("Customer").UIViews.CreateBusinessObject();
+            var solution = new DMSolution("Export") {DefaultAssembly = new DMAssembly("Export.BO")};
+            var customer = solution.DefaultAssembly.Classes.CreateBusinessObject();
+            customer.ClassNameBO = "Customer";
+            customer.CreateObjectIdWithDefaultProp();
+            customer.UIViews.CreateBusinessObject();
             DataFileSettings.Default.CopyFile = System.IO.Path.GetTempFileName();
 
-            new ConfigurationExporter().ExportSolution(Solution, false);
+            new ConfigurationExporter().ExportSolution(solution, false);
 
-            Assert.IsFalse(Solution.Status.IsNew);
+            Assert.IsFalse(solution.Status.IsNew);
             Assert.AreEqual("Customer", Broker.GetBusinessObjectCollection<DMClass>(null).Single().ClassNameBO);
             Assert.AreEqual(1, Broker.GetBusinessObjectCollection<UIField>(null).Count);
         }

@@ -177,6 +177,30 @@ namespace FireStarterModeller.Tests
         }
 
         [Test]
+        public void Finish_WarningsAnsweredNo_CancelsTheImport()
+        {
+            var wizard = ShowWizard(CreateReverseEngineering());
+            EnterConnection(wizard, Setting("TestDbPassword"));
+            Click(wizard.NextButton);
+            Click(wizard.NextButton);
+            ((ApproveSchemaChangesWizardStep) wizard.WizardController.GetCurrentStep()).StoredDatabase.GetTable("basket").PendingChangeApproved = false;
+            var warnings = new List<string>();
+            var timer = new Timer {Interval = 200};
+            timer.Tick += delegate
+            {
+                timer.Stop();
+                var form = Application.OpenForms.Cast<Form>().Last();
+                warnings.AddRange(Find<ListBox>(form).Items.Cast<string>());
+                Click(Find<ButtonGroupControlWin>(form)["No"]);
+            };
+            timer.Start();
+            Click(wizard.FinishButton);
+            StringAssert.Contains("fk_basket_customer", warnings.Single());
+            CollectionAssert.IsEmpty(Program.Solution.AllClasses);
+            Assert.AreEqual("Solution.BO", Program.Solution.DefaultAssembly.Name);
+        }
+
+        [Test]
         public void ErrorsForm_ListsTheWarnings_YesClosesItWithYes()
         {
             var form = (Form) new FireStarterFormsController(GlobalUIRegistry.ControlFactory).CreateShowErrorsForm(

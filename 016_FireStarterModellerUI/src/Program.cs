@@ -68,6 +68,7 @@ namespace FireStarterModeller.UI
             {
                 DMPropertyType.FindOrCreate(Solution, "System", typeName);
             }
+            Solution.Save();
         }
 
         /// <summary>

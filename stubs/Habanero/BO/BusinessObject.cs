@@ -25,6 +25,7 @@ namespace Habanero.BO
         private BOStatus _status;
         private RelationshipCol _relationships;
         private List<IBusinessObjectRule> _businessObjectRules;
+        private bool _cancellingEdits;
         internal Guid ObjectID;
 
         public event EventHandler<BOEventArgs> Updated;
@@ -189,16 +190,32 @@ namespace Habanero.BO
             if (MarkedForDeletion != null) MarkedForDeletion(this, new BOEventArgs(this));
         }
 
-        /// <summary>Restores the values and status that the object had when it was last saved (or created).</summary>
+        /// <summary>
+        /// Restores the values and status that the object had when it was last saved (or created), and cancels the
+        /// edits of the objects it owns (those of its compositions and aggregations), as Save saves them.
+        /// </summary>
         public virtual void CancelEdits()
         {
-            var wasDeleted = _status.IsDeleted;
-            _status.IsDeleted = false;
-            foreach (BOProp prop in _props) prop.RestorePersistedValue();
-            _status.IsDirty = false;
-            _status.IsEditing = false;
-            if (wasDeleted) BusinessObjectManager.Instance.StatusChanged(this);
-            if (Restored != null) Restored(this, new BOEventArgs(this));
+            if (_cancellingEdits) return;
+            _cancellingEdits = true;
+            try
+            {
+                var wasDeleted = _status.IsDeleted;
+                _status.IsDeleted = false;
+                foreach (BOProp prop in _props) prop.RestorePersistedValue();
+                _status.IsDirty = false;
+                _status.IsEditing = false;
+                if (wasDeleted) BusinessObjectManager.Instance.StatusChanged(this);
+                foreach (var relationship in _relationships.All.Where(rel => rel.RelationshipType != RelationshipType.Association))
+                {
+                    relationship.CancelEdits();
+                }
+                if (Restored != null) Restored(this, new BOEventArgs(this));
+            }
+            finally
+            {
+                _cancellingEdits = false;
+            }
         }
 
         /// <summary>Whether the object may be edited; checked when its editing begins.</summary>

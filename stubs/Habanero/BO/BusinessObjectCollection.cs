@@ -255,12 +255,12 @@ namespace Habanero.BO
             committer.CommitTransaction();
         }
 
-        /// <summary>Cancels the edits of the objects; objects created in the collection leave it.</summary>
+        /// <summary>Cancels the edits of the objects; new objects leave the collection.</summary>
         public void CancelEdits()
         {
             foreach (var bo in _list.Concat(MarkedForDeleteBusinessObjects).Concat(RemovedBusinessObjects).Distinct().ToList())
             {
-                if (bo.Status.IsNew && CreatedBusinessObjects.Contains(bo))
+                if (bo.Status.IsNew)
                 {
                     RemoveInternal(bo);
                     CreatedBusinessObjects.Remove(bo);

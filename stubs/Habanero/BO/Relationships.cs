@@ -220,6 +220,9 @@ namespace Habanero.BO
         /// <summary>The related objects to save with the owner: new, edited or marked for delete.</summary>
         internal abstract IEnumerable<BusinessObject> DirtyRelatedObjects { get; }
 
+        /// <summary>Cancels the edits of the related objects (for an owner that cancels its own).</summary>
+        internal abstract void CancelEdits();
+
         public override string ToString() { return RelationshipName; }
     }
 
@@ -329,6 +332,12 @@ namespace Habanero.BO
                 if (related != null && (related.Status.IsNew || related.Status.IsDirty)) yield return related;
             }
         }
+
+        internal override void CancelEdits()
+        {
+            var related = GetRelatedObject() as BusinessObject;
+            if (related != null && !related.Status.IsNew) related.CancelEdits();
+        }
     }
 
     /// <summary>A relationship to a collection of related objects, kept in step with their foreign keys.</summary>
@@ -426,6 +435,8 @@ namespace Habanero.BO
                     .Cast<BusinessObject>().Distinct().ToList();
             }
         }
+
+        internal override void CancelEdits() { BusinessObjectCollection.CancelEdits(); }
     }
 
     internal class OrderComparer<T> : IComparer<T> where T : IBusinessObject

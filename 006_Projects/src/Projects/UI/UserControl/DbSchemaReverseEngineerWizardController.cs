@@ -101,7 +101,11 @@ namespace Firestarter.DB.Schema.UI
                         "Warnings Reported",
                         "There were warnings reported when applying the database changes to the domain model.",
                         "Would you like to continue in spite of these warnings?");
-                    showErrorsForm.ShowDialog();
+                    DialogResult result = showErrorsForm.ShowDialog();
+                    if (result == DialogResult.No || result == DialogResult.Cancel)
+                    {
+                        CancelChanges();
+                    }
                 }
             }
             catch (Exception ex)
