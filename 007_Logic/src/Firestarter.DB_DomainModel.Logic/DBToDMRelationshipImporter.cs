@@ -115,7 +115,6 @@ namespace Firestarter.DB_DomainModel.Logic
                         deleter.Delete();
                     }
                 }
-                fkc.PendingChangeType = ChangeType.Create;
             }
 
             if (String.IsNullOrEmpty(relationship.RelationshipName))
