@@ -125,6 +125,14 @@ namespace FireStarterModeller.Tests
         }
 
         [Test]
+        public void ForeignKeyOfATableWithAnUnapprovedChange_IsLeftAsItIs()
+        {
+            Mark(_customer, ChangeType.Add, false);
+            Assert.IsEmpty(Import());
+            Assert.AreEqual(ChangeType.Add, _foreignKey.PendingChangeType);
+        }
+
+        [Test]
         public void ForeignKeyColumnWithoutProperty_GivesErrorAndNoRelationshipProperty()
         {
             Mark(_order.Columns[1], ChangeType.Add, false);

@@ -40,7 +40,8 @@ namespace Firestarter.DB_DomainModel.Logic
             {
                 ImportTable(table, solution, errors);
             }
-            foreach (DBTable table in tables.Where(table => !table.Status.IsDeleted))
+            foreach (DBTable table in tables.Where(table => !table.Status.IsDeleted
+                && (table.PendingChangeType == ChangeType.None || table.PendingChangeApproved)))
             {
                 foreach (DBForeignKey foreignKey in table.ForeignKeys.Where(HasApprovedChange).ToArray())
                 {
