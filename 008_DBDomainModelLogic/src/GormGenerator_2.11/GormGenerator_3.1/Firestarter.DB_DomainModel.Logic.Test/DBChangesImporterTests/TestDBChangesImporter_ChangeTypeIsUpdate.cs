@@ -373,7 +373,7 @@ namespace Firestarter.DB_DomainModel.Logic.Test.DBChangesImporterTests
             Assert.That(errors[0].BusinessObject, Is.SameAs(dbForeignKey));
             Assert.That(errors[0].Message, Is.EqualTo(message));
             Assert.That(errors[0].Level, Is.EqualTo(ErrorLevel.Error));
-            dbForeignKey.AssertIsApprovedAndPendingChangeTypeIs(ChangeType.Add);
+            dbForeignKey.AssertIsApprovedAndPendingChangeTypeIs(ChangeType.Update);
         }
     }
 }
