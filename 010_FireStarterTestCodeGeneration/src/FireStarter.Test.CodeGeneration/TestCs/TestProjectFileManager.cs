@@ -482,7 +482,7 @@ namespace FireStarter.Test.CodeGeneration
     {
         public TestProjectFileManager_VS2008()
         {
-            _fixtureCodeTemplateDefault = VisualStudioVersion.VS2005;
+            _fixtureCodeTemplateDefault = VisualStudioVersion.VS2008;
         }
     }
 }
