@@ -193,6 +193,16 @@ namespace FireStarterModeller.Tests
         }
 
         [Test]
+        public void RelationshipCreator_OneToMany_PutsTheForeignKeyOnTheOwner_WithTheRelatedClasssIdentityType()
+        {
+            var order = AddClass("Order");
+            var customer = AddClass("Customer");
+            customer.ObjectIdentity.Properties[0].PropertyType = DMPropertyType.FindOrCreate(Solution, "System", "Int32");
+            Relate(order, customer, RelationshipCardinality.OneToMany);
+            Assert.AreEqual("System.Int32", order.FindPropByName("CustomerID").PropertyTypeString);
+        }
+
+        [Test]
         public void RelationshipCreator_UsesAnExistingForeignKey()
         {
             var customer = AddClass("Customer");

@@ -149,7 +149,7 @@ namespace FireStarterModeller.Logic
         {
             DMProperty foreignKeyProperty = relatedClass.Properties.CreateBusinessObject();
             foreignKeyProperty.PropertyName = ownerClass + FkPropertySuffix;
-            DMProperty objectIDProp = GetObjectIDProp();
+            DMProperty objectIDProp = GetObjectIDProp(ownerClass);
             if (objectIDProp != null)
             {
                 foreignKeyProperty.PropertyType = objectIDProp.PropertyType;
@@ -162,9 +162,9 @@ namespace FireStarterModeller.Logic
             return foreignKeyProperty;
         }
 
-        private DMProperty GetObjectIDProp()
+        private DMProperty GetObjectIDProp(IDMClass dmClass)
         {
-            DMObjectIdentity objectIDDM = OwnerClass.GetObjectID();
+            DMObjectIdentity objectIDDM = dmClass.GetObjectID();
             if (objectIDDM != null)
             {
                 return objectIDDM.Properties[0];
