@@ -138,7 +138,7 @@ namespace FireStarterModeller.Test.Logic.MergeBusinessObjects
             UITab resultUiTab2 = uiFormFrom.UITabs.Last();
             Assert.AreSame(resultUiTab2, uiTabFrom2);
 
-            Assert.AreEqual(ChangeType.None, resultUiTab2.PendingChangeType);
+            Assert.AreEqual(ChangeType.Deleted, resultUiTab2.PendingChangeType);
             Assert.AreEqual(ChangeType.Inserted, resultUiTab1.PendingChangeType);
         }
 
