@@ -106,9 +106,9 @@ namespace FireStarterModeller.UI.ViewEditor
         {
             IUIViewAddElementForm addElementForm = new UIViewAddElementForm(_controlFactory, _converter);
             addElementForm.ShowDialog();
-            if (!String.IsNullOrEmpty(addElementForm.XMLToInsert))
+            if (!String.IsNullOrEmpty(addElementForm.XMLToInsert) && XMLCreatedToInsert != null)
             {
-                XMLCreatedToInsert.BeginInvoke(this, new StringEventArgs(addElementForm.XMLToInsert), null, null);
+                XMLCreatedToInsert(this, new StringEventArgs(addElementForm.XMLToInsert));
             }
         }
 

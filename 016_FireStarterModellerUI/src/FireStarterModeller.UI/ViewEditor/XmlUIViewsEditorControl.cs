@@ -32,8 +32,7 @@ namespace FireStarterModeller.UI.ViewEditor
             UIXmlEditorControl = new UIXmlEditorControl(controlFactory, converter, xmlEditor);
             UIViewsEditorControl = new UIViewsEditorControl(controlFactory, formsController, UIXmlEditorControl,
                 new UIPreviewControl(controlFactory), UIViewSelectorControl, new DMToEntityClassDefsConverter());
-            // The selector raises this event on another thread (BeginInvoke): the text is inserted on the editor's thread.
-            UIViewSelectorControl.XMLCreatedToInsert += (sender, e) => xmlEditor.BeginInvoke((MethodInvoker) (() => xmlEditor.SelectedText = e.Value));
+            UIViewSelectorControl.XMLCreatedToInsert += (sender, e) => xmlEditor.SelectedText = e.Value;
             controlFactory.CreateBorderLayoutManager(this).AddControl(UIViewsEditorControl, BorderLayoutManager.Position.Centre);
             Enabled = false;
         }
