@@ -39,9 +39,15 @@ namespace FireStarterModeller.UI.ViewEditor
 
         private void ValidateXml()
         {
-            ClassDefsXmlValidator validator = new ClassDefsXmlValidator();
-            XmlValidationResult result = validator.ValidateClassDefsXml(_uiViewXmlEditor.Text);
-            _validationResultTextBox.Text = result.IsValid ? "No errors." : string.Join(Environment.NewLine, result.Messages.ToArray());
+            try
+            {
+                IUIDef uiDef = CurrentUIDef;
+                _validationResultTextBox.Text = "No errors.";
+            }
+            catch (Exception ex)
+            {
+                _validationResultTextBox.Text = ex.Message;
+            }
         }
 
         public IControlHabanero UIViewXmlEditor
