@@ -110,6 +110,28 @@ namespace FireStarterModeller.Tests
         }
 
         [Test]
+        public void UniqueConstraintPropertySelector_CancelRestoresADeselectedProperty_ThatSaveThenKeeps()
+        {
+            var dmClass = CreateClass("Person", "FirstName", "LastName");
+            var constraint = dmClass.UniqueConstraints.CreateBusinessObject();
+            constraint.UniqueConstraintName = "UC_Name";
+            constraint.UniqueConstraintProperties.CreateBusinessObject().Property = dmClass.Properties[0];
+            Program.Solution.Save();
+            var selector = new DMUniqueConstraintPropertySelectorControl(_factory) {UniqueConstraint = constraint};
+            using (var form = new Form())
+            {
+                form.Controls.Add(selector);
+                form.Show();
+                selector.MultiSelector.Model.Deselect(dmClass.Properties[0]);
+                selector.ButtonGroupControl["Cancel"].PerformClick();
+                selector.ButtonGroupControl["Save"].PerformClick();
+            }
+            _notifier.RethrowRecordedException();
+            Assert.AreSame(dmClass.Properties[0], constraint.UniqueConstraintProperties.Single().Property);
+            Assert.AreEqual(1, selector.MultiSelector.SelectedOptions.Count);
+        }
+
+        [Test]
         public void RelatedPropertiesControl_RowWithOwnerAndRelatedProperty_SetsTheRelationshipsProperties()
         {
             var order = CreateClass("Order", "OrderID", "CustomerID");

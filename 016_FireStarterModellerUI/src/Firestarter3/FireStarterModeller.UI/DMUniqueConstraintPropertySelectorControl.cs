@@ -91,6 +91,7 @@ namespace FireStarterModeller.UI
                     uniqueConstraintProperty.MarkForDelete();
                     uniqueConstraintProperty.Save();
                 }
+                _uniqueConstraintProperties.CancelEdits();
                 LoadMultiselector();
             }
             catch (Exception ex)
@@ -142,6 +143,12 @@ namespace FireStarterModeller.UI
             {
                 try
                 {
+                if (_dmProperties != null)
+                {
+                    _dmProperties.BusinessObjectAdded -= DMProperties_OnBusinessObjectAdded;
+                    _dmProperties.BusinessObjectRemoved -= DMProperties_OnBusinessObjectRemoved;
+                    _dmProperties.BusinessObjectPropertyUpdated -= _dmProperties_OnBusinessObjectPropertyUpdated;
+                }
                 _dmUniqueConstraint = value;
                 if (_dmUniqueConstraint == null) ClearMultiselector();
                 else if (UniqueConstraint.Class == null) ClearMultiselector();
@@ -175,16 +182,20 @@ namespace FireStarterModeller.UI
         /// </summary>
         private void SetupCollectionEvents()
         {
-            _dmProperties.BusinessObjectAdded += delegate(object sender, BOEventArgs<DMProperty> e)
-            {
-                if (MultiSelector.Model.AllOptions.Contains(e.BusinessObject)) return;
-                MultiSelector.Model.AddOption(e.BusinessObject);
-            };
-            _dmProperties.BusinessObjectRemoved += delegate(object sender, BOEventArgs<DMProperty> e)
-            {
-                MultiSelector.Model.RemoveOption(e.BusinessObject);
-            };
+            _dmProperties.BusinessObjectAdded += DMProperties_OnBusinessObjectAdded;
+            _dmProperties.BusinessObjectRemoved += DMProperties_OnBusinessObjectRemoved;
             _dmProperties.BusinessObjectPropertyUpdated += _dmProperties_OnBusinessObjectPropertyUpdated;
+        }
+
+        private void DMProperties_OnBusinessObjectAdded(object sender, BOEventArgs<DMProperty> e)
+        {
+            if (MultiSelector.Model.AllOptions.Contains(e.BusinessObject)) return;
+            MultiSelector.Model.AddOption(e.BusinessObject);
+        }
+
+        private void DMProperties_OnBusinessObjectRemoved(object sender, BOEventArgs<DMProperty> e)
+        {
+            MultiSelector.Model.RemoveOption(e.BusinessObject);
         }
 
         void _dmProperties_OnBusinessObjectPropertyUpdated(object sender, BOPropUpdatedEventArgs<DMProperty> e)
