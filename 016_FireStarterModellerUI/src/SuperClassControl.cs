@@ -123,6 +123,10 @@ namespace FireStarterModeller.UI
                         inheritanceRelationship = new DMInheritanceRelationship();
                         inheritanceRelationship.SubClass = _subClass;
                     }
+                    else if (inheritanceRelationship.Status.IsDeleted)
+                    {
+                        inheritanceRelationship.CancelEdits();
+                    }
                     inheritanceRelationship.SuperClass = superClass;
                 }
                 InheritancePanelInfo.BusinessObject = inheritanceRelationship;
