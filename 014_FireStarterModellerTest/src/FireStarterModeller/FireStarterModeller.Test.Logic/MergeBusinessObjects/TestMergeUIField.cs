@@ -127,7 +127,7 @@ namespace FireStarterModeller.Test.Logic.MergeBusinessObjects
             UIParameter resultUiParam2 = uiFieldFrom.UIParameters.Last();
             Assert.AreSame(resultUiParam2, uiParamFrom2);
             
-            Assert.AreEqual(ChangeType.None, resultUiParam2.PendingChangeType);
+            Assert.AreEqual(ChangeType.Deleted, resultUiParam2.PendingChangeType);
         }
 
         [Test]
