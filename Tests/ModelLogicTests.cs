@@ -193,6 +193,16 @@ namespace FireStarterModeller.Tests
         }
 
         [Test]
+        public void RelationshipCreator_OneToMany_PutsTheForeignKeyOnTheOwner_WithTheRelatedClasssIdentityType()
+        {
+            var order = AddClass("Order");
+            var customer = AddClass("Customer");
+            customer.ObjectIdentity.Properties[0].PropertyType = DMPropertyType.FindOrCreate(Solution, "System", "Int32");
+            Relate(order, customer, RelationshipCardinality.OneToMany);
+            Assert.AreEqual("System.Int32", order.FindPropByName("CustomerID").PropertyTypeString);
+        }
+
+        [Test]
         public void RelationshipCreator_UsesAnExistingForeignKey()
         {
             var customer = AddClass("Customer");
@@ -265,12 +275,16 @@ namespace FireStarterModeller.Tests
         [Test]
         public void ConfigurationExporter_ExportSolution_SavesTheSolutionThroughTheDataStore()
         {
-            AddClass("Customer").UIViews.CreateBusinessObject();
+            var solution = new DMSolution("Export") {DefaultAssembly = new DMAssembly("Export.BO")};
+            var customer = solution.DefaultAssembly.Classes.CreateBusinessObject();
+            customer.ClassNameBO = "Customer";
+            customer.CreateObjectIdWithDefaultProp();
+            customer.UIViews.CreateBusinessObject();
             DataFileSettings.Default.CopyFile = System.IO.Path.GetTempFileName();
 
-            new ConfigurationExporter().ExportSolution(Solution, false);
+            new ConfigurationExporter().ExportSolution(solution, false);
 
-            Assert.IsFalse(Solution.Status.IsNew);
+            Assert.IsFalse(solution.Status.IsNew);
             Assert.AreEqual("Customer", Broker.GetBusinessObjectCollection<DMClass>(null).Single().ClassNameBO);
             Assert.AreEqual(1, Broker.GetBusinessObjectCollection<UIField>(null).Count);
         }
