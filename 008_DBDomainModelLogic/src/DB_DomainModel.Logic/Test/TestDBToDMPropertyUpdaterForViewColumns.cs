@@ -8,7 +8,7 @@ namespace Firestarter.DB_DomainModel.Logic.Test
     /// the DBC olumns are called for.  This allows Views to have the same test coverage as database columns.
     /// </summary>
     [TestFixture]
-    public class TestDbtoDMPropertyUpdater : TestDBToDMPropertyUpdater
+    public class TestDBToDMPropertyUpdaterForViewColumns : TestDBToDMPropertyUpdater
     {
         protected override IDBColumn GetDBColumn()
         {
