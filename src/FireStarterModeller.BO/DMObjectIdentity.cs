@@ -256,7 +256,7 @@ namespace FireStarterModeller.BO
         {
             get
             {
-                return (IPropDef)Properties[index];
+                return Properties[index];
             }
         }
 

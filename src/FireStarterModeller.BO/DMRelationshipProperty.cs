@@ -154,19 +154,19 @@ namespace FireStarterModeller.BO
         public virtual IDMRelationshipProperty ReverseRelationshipProperty
         {
             get { return this.Relationships.GetRelatedObject<DMRelationshipProperty>("ReverseRelationshipProperty"); }
-            set { this.Relationships.SetRelatedObject("ReverseRelationshipProperty", (IBusinessObject) value); }
+            set { this.Relationships.SetRelatedObject("ReverseRelationshipProperty", value); }
         }
 
         public virtual IDMProperty Property
         {
             get { return this.Relationships.GetRelatedObject<DMProperty>("Property"); }
-            set { this.Relationships.SetRelatedObject("Property", (IBusinessObject) value); }
+            set { this.Relationships.SetRelatedObject("Property", value); }
         }
 
         public virtual IDMRelationship Relationship
         {
             get { return this.Relationships.GetRelatedObject<DMRelationship>("Relationship"); }
-            set { this.Relationships.SetRelatedObject("Relationship", (IBusinessObject) value); }
+            set { this.Relationships.SetRelatedObject("Relationship", value); }
         }
 
         ChangeType IMergableBo.PendingChangeType { get; set; }

@@ -33,7 +33,7 @@ namespace FireStarterModeller.Logic
             try
             {
                 GlobalRegistry.UIExceptionNotifier = new RecordingExceptionNotifier();
-                this.AllClasses = ((IEnumerable<DMClass>)solution.AllClasses).Select(dmClass => (IDMClass) dmClass).ToList();
+                this.AllClasses = solution.AllClasses.Select(dmClass => (IDMClass) dmClass).ToList();
                 SetDisplayNames();
                 ProcessRelationships(AllClasses);
                 ProcessInheritance();

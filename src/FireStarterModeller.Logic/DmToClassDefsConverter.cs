@@ -28,7 +28,7 @@ namespace FireStarterModeller.Logic
         public IUIDef Convert(UIView view)
         {
             DMToClassDefsXmlConverter conv = new DMToClassDefsXmlConverter();
-            string xmlString = conv.ConvertToXml((IModelElement)view);
+            string xmlString = conv.ConvertToXml(view);
             var loader = new XmlUILoader(new DtdLoader(), new DefClassFactory());
             return loader.LoadUIDef(xmlString);
         }

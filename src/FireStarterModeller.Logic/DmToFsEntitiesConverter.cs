@@ -40,7 +40,7 @@ namespace FireStarterModeller.Logic
             var propDef = keyDef[0];
             if (((ISingleValueDef)propDef).PropertyTypeName == "System.Guid")
             {
-                ((Habanero.BO.BusinessObject)entity).SetPropertyValue(((ISingleValueDef)propDef).PropertyName, entity.EntityID);
+                entity.SetPropertyValue(((ISingleValueDef)propDef).PropertyName, entity.EntityID);
             }
             
             return entity;

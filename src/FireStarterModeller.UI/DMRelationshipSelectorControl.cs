@@ -40,7 +40,7 @@ namespace FireStarterModeller.UI
                 foreach (DMRelationship relationship in _dmClass.OwnerRelationships)
                 {
                     committer.AddBusinessObject(relationship);
-                    if (relationship.ReverseRelationship != null) committer.AddBusinessObject((IBusinessObject) relationship.ReverseRelationship);
+                    if (relationship.ReverseRelationship != null) committer.AddBusinessObject(relationship.ReverseRelationship);
                 }
                 committer.CommitTransaction();
             }

@@ -18,7 +18,7 @@ namespace FireStarterModeller.UI
             BorderLayoutManager borderLayoutMgr = controlFactory.CreateBorderLayoutManager(this);
             borderLayoutMgr.AddControl(RelationshipSelector, BorderLayoutManager.Position.East, true);
             borderLayoutMgr.AddControl(RelationshipEditorControl, BorderLayoutManager.Position.North);
-            var bOToEditorManager = new BOSelectorAndEditorManager(_relationshipSelector, _relationshipEditorControl);
+            new BOSelectorAndEditorManager(_relationshipSelector, _relationshipEditorControl);
             UpdateState();
             this.Height = RelationshipEditorControl.MinimumSize.Height;
             this.Size = new Size(760, this.Height);

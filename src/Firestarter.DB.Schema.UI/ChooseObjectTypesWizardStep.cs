@@ -73,7 +73,7 @@ namespace Firestarter.DB.Schema.UI
             ReverseEngineeringSettings reverseEngineeringSettings = null;
             if (_reverseEngineering != null)
             {
-                reverseEngineeringSettings = _reverseEngineering.ReverseEngineeringSettings as ReverseEngineeringSettings;
+                reverseEngineeringSettings = _reverseEngineering.ReverseEngineeringSettings;
             }
             _reverseEngineeringSettingsPanelInfo.BusinessObject = reverseEngineeringSettings;
         }

@@ -22,7 +22,7 @@ namespace Firestarter.DB_DomainModel.Logic
         /// <summary>
         /// Returns the class mapped to the foreign key's parent table (the table the key points to), or null
         /// </summary>
-        public static DMClass ParentDMClass(this DBForeignKey dbForeignKey)
+        public static IDMClass ParentDMClass(this DBForeignKey dbForeignKey)
         {
             return dbForeignKey.ParentTable == null ? null : dbForeignKey.ParentTable.GetMappedDMClass();
         }
@@ -30,7 +30,7 @@ namespace Firestarter.DB_DomainModel.Logic
         /// <summary>
         /// Returns the class mapped to the foreign key's related table (the table the key is in), or null
         /// </summary>
-        public static DMClass RelatedDMClass(this DBForeignKey dbForeignKey)
+        public static IDMClass RelatedDMClass(this DBForeignKey dbForeignKey)
         {
             return dbForeignKey.RelatedTable == null ? null : dbForeignKey.RelatedTable.GetMappedDMClass();
         }

@@ -306,7 +306,7 @@ namespace Habanero.Faces.Base
 
         protected override string GetErrorMessage(IBusinessObject target)
         {
-            var relationship = (IRelationship) target.Relationships[TargetPropertyName];
+            var relationship = target.Relationships[TargetPropertyName];
             return string.Join(Environment.NewLine, relationship.RelationshipDef.RelKeyDef
                 .Select(relProp => target.Props[relProp.OwnerPropertyName].InvalidReason).Where(message => message.Length > 0).ToArray());
         }
