@@ -157,7 +157,7 @@ namespace FireStarterModeller.Tests
         }
 
         [Test]
-        public void ClassDefExporter_ExportSolution_RegeneratesEveryEditorForm()
+        public void ClassDefExporter_ExportSolution_RegeneratesEveryEditorForm_AndReturnsTheClassDefs()
         {
             var customer = AddClass("Customer");
             AddProperty(customer, "Name");
@@ -167,8 +167,9 @@ namespace FireStarterModeller.Tests
             order.UIViews.CreateBusinessObject();
             Solution.Save();
 
-            new ClassDefExporter().ExportSolution(Solution);
+            var xml = new ClassDefExporter().ExportSolution(Solution);
 
+            StringAssert.Contains("typeParameter=\"Customer\"", xml);
             Assert.IsTrue(oldForm.Status.IsDeleted);
             foreach (var dmClass in new[] {customer, order})
             {

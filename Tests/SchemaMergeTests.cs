@@ -170,5 +170,25 @@ namespace FireStarterModeller.Tests
             Assert.IsTrue(column.PendingChangeApproved);
             Assert.IsFalse(database.PendingChangeApproved);
         }
+
+        [Test]
+        public void Merge_LeavesTheIgnoredPropertiesAlone_OnTheMergedChildrenToo()
+        {
+            Func<string, string, DBDatabase> database = (comment, dataType) =>
+            {
+                var table = new DBTable {TableName = "customer"};
+                table.Columns.Add(new DBColumn("name") {Comment = comment, DataType = dataType});
+                var newDatabase = new DBDatabase();
+                newDatabase.Tables.Add(table);
+                return newDatabase;
+            };
+            var fromDatabase = database("new comment", "VARCHAR");
+            var toDatabase = database("old comment", "CHAR");
+            var merger = MergeableBORegistry.Instance.Resolve<DBDatabase>();
+            merger.IgnorePropertyDelegate = prop => prop.PropertyName == "Comment";
+            merger.MergeBOFrom(fromDatabase, toDatabase);
+            var column = toDatabase.Tables[0].Columns[0];
+            Assert.AreEqual(new object[] {"old comment", "VARCHAR"}, new object[] {column.Comment, column.DataType});
+        }
     }
 }

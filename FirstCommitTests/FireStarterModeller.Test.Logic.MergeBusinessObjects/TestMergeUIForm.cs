@@ -139,7 +139,7 @@ namespace FireStarterModeller.Test.Logic.MergeBusinessObjects
             Assert.AreSame(resultUiTab2, uiTabFrom2);
 
             Assert.AreEqual(ChangeType.Deleted, resultUiTab2.PendingChangeType);
-            Assert.AreEqual(ChangeType.Inserted, resultUiTab1.PendingChangeType);
+            Assert.AreEqual(ChangeType.Update, resultUiTab1.PendingChangeType);
         }
 
         [Test]

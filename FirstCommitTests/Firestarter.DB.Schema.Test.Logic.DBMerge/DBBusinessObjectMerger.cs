@@ -23,6 +23,7 @@ namespace Firestarter.DB.Schema.Test.Logic.DBMerge
 			MergeableBORegistry.Instance.Register<DBForeignKeyColumn, DBMergeBO<DBForeignKeyColumn>>();
 
 			ExistingMergableBo = existingBO;
+			_ignorePropertyDelegate = ignorePropertyDelegate;
 			if (ExistingMergableBo != null)
 			{
                 _mergeBO = MergeableBORegistry.Instance.Resolve(ExistingMergableBo.GetType());
@@ -44,10 +45,12 @@ namespace Firestarter.DB.Schema.Test.Logic.DBMerge
 
 			if (_mergeBO != null)
 			{
+				_mergeBO.IgnorePropertyDelegate = _ignorePropertyDelegate;
 				ExistingMergableBo = _mergeBO.MergeBOFrom(mergableBo, ExistingMergableBo);
 			}
 		}
 
 		private IMergeBO _mergeBO;
+		private readonly Predicate<IBOProp> _ignorePropertyDelegate;
 	}
 }

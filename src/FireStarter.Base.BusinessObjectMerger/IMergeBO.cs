@@ -1,3 +1,6 @@
+using System;
+using Habanero.Base;
+
 namespace FireStarter.Base.BusinessObjectMerger
 {
     /// <summary>
@@ -18,6 +21,11 @@ namespace FireStarter.Base.BusinessObjectMerger
         /// Whether the to object is the one that the from object is merged into.
         /// </summary>
         bool MatchBusinessObject(IMergableBo fromMergableBo, IMergableBo toMergableBo);
+
+        /// <summary>
+        /// The properties that the merge leaves alone, on this object and on the children it merges (null for none).
+        /// </summary>
+        Predicate<IBOProp> IgnorePropertyDelegate { get; set; }
     }
 
     /// <summary>

@@ -15,6 +15,11 @@ namespace FireStarter.Base.BusinessObjectMerger
     public class MergeBO<T> : IMergeBO<T> where T : class, IMergableBo
     {
         /// <summary>
+        /// The properties that the merge leaves alone, on this object and on the children it merges (null for none).
+        /// </summary>
+        public Predicate<IBOProp> IgnorePropertyDelegate { get; set; }
+
+        /// <summary>
         /// Merges the from object into the to object. A null from object marks the to object deleted;
         /// a null to object is created. A to object already marked Add (created in this merge) stays so.
         /// </summary>
@@ -61,10 +66,11 @@ namespace FireStarter.Base.BusinessObjectMerger
         }
 
         /// <summary>
-        /// Whether the property is merged: not one of the object's primary key or of its relationships' keys.
+        /// Whether the property is merged: not one that the merge ignores, nor one of the object's primary key or of its relationships' keys.
         /// </summary>
         public virtual bool MustMergeProperty(IBOProp prop)
         {
+            if (IgnorePropertyDelegate != null && IgnorePropertyDelegate(prop)) return false;
             var bo = prop.BusinessObject;
             if (bo.ID.Any(idProp => idProp.PropertyName == prop.PropertyName)) return false;
             return !bo.Relationships.Any(relationship => relationship.RelationshipDef.RelKeyDef
@@ -132,6 +138,7 @@ namespace FireStarter.Base.BusinessObjectMerger
             foreach (var fromChild in fromRelationship.BusinessObjectCollection.Cast<IMergableBo>().ToList())
             {
                 var childMerger = MergeableBORegistry.Instance.Resolve(fromChild.GetType());
+                childMerger.IgnorePropertyDelegate = IgnorePropertyDelegate;
                 var toChild = toCollection.Cast<IMergableBo>()
                     .FirstOrDefault(child => !matched.Contains(child) && childMerger.MatchBusinessObject(fromChild, child));
                 if (toChild == null)
@@ -172,7 +179,9 @@ namespace FireStarter.Base.BusinessObjectMerger
                 toRelated.PendingChangeType = ChangeType.Add;
                 toRelationship.SetRelatedObject(toRelated);
             }
-            MergeableBORegistry.Instance.Resolve(fromRelated.GetType()).MergeBOFrom(fromRelated, toRelated);
+            var relatedMerger = MergeableBORegistry.Instance.Resolve(fromRelated.GetType());
+            relatedMerger.IgnorePropertyDelegate = IgnorePropertyDelegate;
+            relatedMerger.MergeBOFrom(fromRelated, toRelated);
             return toRelated.PendingChangeType != ChangeType.NoChange;
         }
 

@@ -11,13 +11,13 @@ namespace FireStarterModeller.Logic
 
         private UpdateBusinessObjectStatus _updateBOStatusDelegate;
 
-        public void ExportSolution(DMSolution solution)
+        public string ExportSolution(DMSolution solution)
         {
             foreach (DMClass dmClass in solution.AllClasses)
             {
                 CreateNewUIForm(dmClass);
             }
-            new DMToEntityClassDefsXmlConverter().ConvertToXml(solution);
+            return new DMToEntityClassDefsXmlConverter().ConvertToXml(solution);
         }
 
         public void UpdateBOStatus(DMSolution solution, UpdateBusinessObjectStatus updateBOStatusDelegate)
